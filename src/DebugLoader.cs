@@ -20,6 +20,9 @@ public class DebugLoader : MonoBehaviour
 	/// </summary>
 	IEnumerator Start()
 	{
+		// The loader disables itself in Awake; its user turns it on, so its Start initializes it.
+		levelLoader.enabled = true;
+
 		//Wait for level loader to initialize
 		while (!levelLoader.initialized)
 		{

@@ -112,7 +112,7 @@ public class EnemyMove : MonoBehaviour
 		}
 	}
 
-	public void levelReset()
+	public void LevelReset()
 	{
 		currentPatrolPoint = 0;
 		transform.position = originalPos;

@@ -51,6 +51,12 @@ public class Jukebox : MonoBehaviour
         LoadClip(true,false,new AudioClip[]{},0f);
     }
 
+    // No clips given: the default clips, as an empty array means.
+    public void LoadClip(bool random, bool startFromBeginnig)
+    {
+        LoadClip(random,startFromBeginnig,new AudioClip[]{});
+    }
+
     public void LoadClip(bool random, bool startFromBeginnig, AudioClip[] clipsToPlay)
     {
         LoadClip(random,startFromBeginnig,clipsToPlay,pauseBetweenClips);

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using UnityEngine.Events;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
-using InControl;
 
 /// <summary>
 /// Opens one Animator panel at a time and keeps UI selection pointing into it.

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using UnityStandardAssets._2D;
 
 /// <summary>
 /// Drives the hero's physics body: ground and wall checks run in FixedUpdate, and input arrives

@@ -1,5 +1,6 @@
 using System.Collections;
 using UnityEngine;
+using UnityStandardAssets.CrossPlatformInput;
 
 /// <summary>
 /// Maps TouchKit gestures on a 1280x768 design grid into polled input flags. The left half is the
@@ -169,6 +170,7 @@ public class TouchscreenControls : MonoBehaviour
         }
 
         horizontalAxis   = r.value.x;
+        CrossPlatformInputManager.SetAxis("Horizontal", horizontalAxis);
         touchPadGraphic.SetPosition(new Vector2(touchPadOriginPos.x, r.touchLocation().y), r.touchLocation().x - touchPadOriginPos.x);
     }
 
@@ -179,11 +181,15 @@ public class TouchscreenControls : MonoBehaviour
         touchPadActive   = false;
         touchPadGraphic.Hide();
         horizontalAxis   = 0f;
+        CrossPlatformInputManager.SetAxis("Horizontal", horizontalAxis);
     }
 
     private void BuildTap(TKTapRecognizer r)
     {
         buildButtonTapped = true;
+        // A press and a release a frame later, which the avatar's control takes as a tap.
+        CrossPlatformInputManager.SetButtonDown("Fire1");
+        StartCoroutine(ReleaseBuildButton());
         buildRemoveGraphic.Show();
         buildRemoveGraphic.SetPosition(r.touchLocation(), true);
     }
@@ -191,6 +197,7 @@ public class TouchscreenControls : MonoBehaviour
     private void BuildHold(TKLongPressRecognizer r)
     {
         holdingDownBuildButton = true;
+        CrossPlatformInputManager.SetButtonDown("Fire1");
         buildRemoveGraphic.Show();
         buildRemoveGraphic.SetPosition(r.touchLocation(), false);
     }
@@ -198,6 +205,7 @@ public class TouchscreenControls : MonoBehaviour
     private void BuildRelease(TKLongPressRecognizer r)
     {
         holdingDownBuildButton = false;
+        CrossPlatformInputManager.SetButtonUp("Fire1");
         buildRemoveGraphic.Hide();
         buildRemoveGraphic.SetPosition(r.touchLocation(), false);
     }
@@ -206,6 +214,7 @@ public class TouchscreenControls : MonoBehaviour
     {
         jump             = true;
         firstFrameJump   = true;
+        CrossPlatformInputManager.SetButtonDown("Jump");
         currentSwipe     = r;
         jumpCrouchGraphic.Show();
 
@@ -218,6 +227,7 @@ public class TouchscreenControls : MonoBehaviour
     private void CrouchSwipe(TKSwipeRecognizer r)
     {
         crouch           = true;
+        CrossPlatformInputManager.SetAxis("Vertical", -1f);
         currentSwipe     = r;
         jumpCrouchGraphic.Show();
     }
@@ -229,15 +239,18 @@ public class TouchscreenControls : MonoBehaviour
         {
             jump     = false;
             firstFrameJump = false;
+            CrossPlatformInputManager.SetButtonUp("Jump");
         }
 
         crouch   = false;
+        CrossPlatformInputManager.SetAxis("Vertical", 0f);
         jumpCrouchGraphic.Hide();
     }
 
     private void PauseButton(TKButtonRecognizer r)
     {
         pauseButtonTouched = true;
+        CrossPlatformInputManager.SetButtonDown("Pause");
 
         // Pause presses also register as a touch for exactly one frame.
         anyTouch = true;
@@ -248,6 +261,7 @@ public class TouchscreenControls : MonoBehaviour
     {
         yield return new WaitForEndOfFrame();
         anyTouch = false;
+        CrossPlatformInputManager.SetButtonUp("Pause");
     }
 
     private IEnumerator VelocityJump(float velocity)
@@ -256,6 +270,13 @@ public class TouchscreenControls : MonoBehaviour
         yield return new WaitForSeconds(velocity * velocityRatio);
         jump           = false;
         firstFrameJump = false;
+        CrossPlatformInputManager.SetButtonUp("Jump");
+    }
+
+    private IEnumerator ReleaseBuildButton()
+    {
+        yield return null;
+        CrossPlatformInputManager.SetButtonUp("Fire1");
     }
 
     private IEnumerator HideBuildGraphic()

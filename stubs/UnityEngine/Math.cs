@@ -1,0 +1,209 @@
+// Part of a plain stand-in for the Unity engine: Mathf, the float math helpers.
+using System;
+
+namespace UnityEngine
+{
+    public static class Mathf
+    {
+        public const float PI = (float)Math.PI;
+        public const float Infinity = float.PositiveInfinity;
+        public const float NegativeInfinity = float.NegativeInfinity;
+        public const float Deg2Rad = PI / 180f;
+        public const float Rad2Deg = 180f / PI;
+        // Unity's Epsilon is the smallest positive float (on desktop platforms).
+        public static readonly float Epsilon = float.Epsilon;
+
+        public static float Abs(float f) { return Math.Abs(f); }
+        public static int Abs(int value) { return Math.Abs(value); }
+
+        public static float Min(float a, float b) { return a < b ? a : b; }
+        public static int Min(int a, int b) { return a < b ? a : b; }
+        public static float Min(params float[] values)
+        {
+            if (values.Length == 0) return 0f;
+            float m = values[0];
+            for (int i = 1; i < values.Length; i++) if (values[i] < m) m = values[i];
+            return m;
+        }
+        public static int Min(params int[] values)
+        {
+            if (values.Length == 0) return 0;
+            int m = values[0];
+            for (int i = 1; i < values.Length; i++) if (values[i] < m) m = values[i];
+            return m;
+        }
+
+        public static float Max(float a, float b) { return a > b ? a : b; }
+        public static int Max(int a, int b) { return a > b ? a : b; }
+        public static float Max(params float[] values)
+        {
+            if (values.Length == 0) return 0f;
+            float m = values[0];
+            for (int i = 1; i < values.Length; i++) if (values[i] > m) m = values[i];
+            return m;
+        }
+        public static int Max(params int[] values)
+        {
+            if (values.Length == 0) return 0;
+            int m = values[0];
+            for (int i = 1; i < values.Length; i++) if (values[i] > m) m = values[i];
+            return m;
+        }
+
+        public static float Clamp(float value, float min, float max)
+        {
+            if (value < min) value = min;
+            else if (value > max) value = max;
+            return value;
+        }
+        public static int Clamp(int value, int min, int max)
+        {
+            if (value < min) value = min;
+            else if (value > max) value = max;
+            return value;
+        }
+        public static float Clamp01(float value) { return Clamp(value, 0f, 1f); }
+
+        public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
+        public static float LerpUnclamped(float a, float b, float t) { return a + (b - a) * t; }
+        public static float InverseLerp(float a, float b, float value)
+        {
+            return a != b ? Clamp01((value - a) / (b - a)) : 0f;
+        }
+        public static float SmoothStep(float from, float to, float t)
+        {
+            t = Clamp01(t);
+            t = -2f * t * t * t + 3f * t * t;
+            return to * t + from * (1f - t);
+        }
+        public static float MoveTowards(float current, float target, float maxDelta)
+        {
+            if (Math.Abs(target - current) <= maxDelta) return target;
+            return current + Sign(target - current) * maxDelta;
+        }
+
+        public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime)
+        {
+            return SmoothDamp(current, target, ref currentVelocity, smoothTime, Infinity, Time.deltaTime);
+        }
+        public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime, float maxSpeed)
+        {
+            return SmoothDamp(current, target, ref currentVelocity, smoothTime, maxSpeed, Time.deltaTime);
+        }
+        // Critically damped spring, solved with the usual exp approximation; never overshoots the target.
+        public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime, float maxSpeed, float deltaTime)
+        {
+            smoothTime = Max(0.0001f, smoothTime);
+            float omega = 2f / smoothTime;
+            float x = omega * deltaTime;
+            float exp = 1f / (1f + x + 0.48f * x * x + 0.235f * x * x * x);
+            float change = current - target;
+            float originalTo = target;
+            float maxChange = maxSpeed * smoothTime;
+            change = Clamp(change, -maxChange, maxChange);
+            target = current - change;
+            float temp = (currentVelocity + omega * change) * deltaTime;
+            currentVelocity = (currentVelocity - omega * temp) * exp;
+            float output = target + (change + temp) * exp;
+            if (originalTo - current > 0f == output > originalTo)
+            {
+                output = originalTo;
+                currentVelocity = deltaTime > 0f ? (output - originalTo) / deltaTime : 0f;
+            }
+            return output;
+        }
+
+        public static float Sign(float f) { return f >= 0f ? 1f : -1f; }
+        public static float Floor(float f) { return (float)Math.Floor(f); }
+        public static int FloorToInt(float f) { return (int)Math.Floor(f); }
+        public static float Ceil(float f) { return (float)Math.Ceiling(f); }
+        public static int CeilToInt(float f) { return (int)Math.Ceiling(f); }
+        // Unity rounds halves to even, as Math.Round does by default.
+        public static float Round(float f) { return (float)Math.Round(f); }
+        public static int RoundToInt(float f) { return (int)Math.Round(f); }
+        public static float Pow(float f, float p) { return (float)Math.Pow(f, p); }
+        public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
+        public static float Exp(float power) { return (float)Math.Exp(power); }
+        public static float Log(float f) { return (float)Math.Log(f); }
+        public static float Log10(float f) { return (float)Math.Log10(f); }
+        public static float Sin(float f) { return (float)Math.Sin(f); }
+        public static float Cos(float f) { return (float)Math.Cos(f); }
+        public static float Tan(float f) { return (float)Math.Tan(f); }
+        public static float Asin(float f) { return (float)Math.Asin(f); }
+        public static float Acos(float f) { return (float)Math.Acos(f); }
+        public static float Atan(float f) { return (float)Math.Atan(f); }
+        public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
+
+        public static bool Approximately(float a, float b)
+        {
+            return Math.Abs(b - a) < Max(0.000001f * Max(Math.Abs(a), Math.Abs(b)), Epsilon * 8f);
+        }
+        public static float Repeat(float t, float length)
+        {
+            return Clamp(t - Floor(t / length) * length, 0f, length);
+        }
+        public static float PingPong(float t, float length)
+        {
+            t = Repeat(t, length * 2f);
+            return length - Math.Abs(t - length);
+        }
+        public static float DeltaAngle(float current, float target)
+        {
+            float delta = Repeat(target - current, 360f);
+            if (delta > 180f) delta -= 360f;
+            return delta;
+        }
+
+        // Gradient noise on a unit lattice, the same for the same inputs on every run.
+        public static float PerlinNoise(float x, float y)
+        {
+            int xi = (int)Math.Floor(x), yi = (int)Math.Floor(y);
+            float xf = x - xi, yf = y - yi;
+            int X = xi & 255, Y = yi & 255;
+            float u = Fade(xf), v = Fade(yf);
+            int aa = Perm[Perm[X] + Y], ab = Perm[Perm[X] + Y + 1];
+            int ba = Perm[Perm[X + 1] + Y], bb = Perm[Perm[X + 1] + Y + 1];
+            float n0 = LerpUnclamped(Grad(aa, xf, yf), Grad(ba, xf - 1f, yf), u);
+            float n1 = LerpUnclamped(Grad(ab, xf, yf - 1f), Grad(bb, xf - 1f, yf - 1f), u);
+            float n = LerpUnclamped(n0, n1, v);
+            // 2D gradient noise lies within about [-1, 1]; Unity reports it in 0..1.
+            return Clamp01(0.5f + 0.5f * n);
+        }
+
+        static float Fade(float t) { return t * t * t * (t * (t * 6f - 15f) + 10f); }
+
+        static float Grad(int hash, float x, float y)
+        {
+            switch (hash & 7)
+            {
+                case 0: return x + y;
+                case 1: return -x + y;
+                case 2: return x - y;
+                case 3: return -x - y;
+                case 4: return x;
+                case 5: return -x;
+                case 6: return y;
+                default: return -y;
+            }
+        }
+
+        // Permutation of 0..255 from a fixed-seed shuffle, doubled so lookups need no wrapping.
+        static readonly int[] Perm = BuildPermutation();
+
+        static int[] BuildPermutation()
+        {
+            int[] p = new int[256];
+            for (int i = 0; i < 256; i++) p[i] = i;
+            uint state = 0x9E3779B9u;
+            for (int i = 255; i > 0; i--)
+            {
+                state = state * 1664525u + 1013904223u;
+                int j = (int)((state >> 8) % (uint)(i + 1));
+                int t = p[i]; p[i] = p[j]; p[j] = t;
+            }
+            int[] perm = new int[512];
+            for (int i = 0; i < 512; i++) perm[i] = p[i & 255];
+            return perm;
+        }
+    }
+}
