@@ -62,7 +62,8 @@ public class HotRivet : MonoBehaviour
             (col.collider.tag == "Feet" && col.collider.transform.parent.GetComponent<Inventory>().gloves && col.collider.transform.parent.GetComponent<Inventory>().rivets < 99))
         {
             coolDownTime = Time.time;
-            rivetCollector = col.collider;
+            // The pickup takes only the player's own collider, so feet hand on their parent's.
+            rivetCollector = col.collider.tag == "Feet" ? col.collider.transform.parent.GetComponent<Collider2D>() : col.collider;
         }
 
         if (!rivetCollider.isTrigger && !dontDrop)

@@ -35,16 +35,18 @@ namespace UnityStandardAssets.CrossPlatformInput
             return buttons.TryGetValue(name, out button) && button.held || Input.GetButton(name);
         }
 
+        // A press or release set in one frame is seen for the whole of the next, like a key's, so every
+        // reader sees it once whether its Update runs before or after the one that set it.
         public static bool GetButtonDown(string name)
         {
             VirtualButton button;
-            return buttons.TryGetValue(name, out button) && button.downFrame == Time.frameCount || Input.GetButtonDown(name);
+            return buttons.TryGetValue(name, out button) && button.downFrame == Time.frameCount - 1 || Input.GetButtonDown(name);
         }
 
         public static bool GetButtonUp(string name)
         {
             VirtualButton button;
-            return buttons.TryGetValue(name, out button) && button.upFrame == Time.frameCount || Input.GetButtonUp(name);
+            return buttons.TryGetValue(name, out button) && button.upFrame == Time.frameCount - 1 || Input.GetButtonUp(name);
         }
 
         public static void SetAxis(string name, float value)
@@ -57,7 +59,7 @@ namespace UnityStandardAssets.CrossPlatformInput
             axes[name] = 0f;
         }
 
-        // Down counts in the frame it is set; the button stays held until SetButtonUp.
+        // Held at once, until SetButtonUp.
         public static void SetButtonDown(string name)
         {
             VirtualButton button = Button(name);

@@ -22,6 +22,8 @@ namespace UnityEngine
 		public bool loop;
 		public float spatialBlend;
 		public AudioMixerGroup outputAudioMixerGroup;
+		// Set by the scene (Unity's default is on, here off); such a source plays its clip whenever it is enabled.
+		public bool playOnAwake;
 
 		float sourceVolume = 1f;
 		bool playing;
@@ -52,6 +54,8 @@ namespace UnityEngine
 		}
 
 		public void Stop() { playing = false; }
+
+		void OnEnable() { if (playOnAwake) Play(); }
 
 		// Disabling the source or its object stops the sound.
 		void OnDisable() { playing = false; }

@@ -174,16 +174,18 @@ namespace UnityEngine
 			RunCoroutines();
 			phase = Phase.Other;
 			foreach (var b in Behaviours()) if (b.started && b.enableCalled) Lifecycle(b, "LateUpdate");
-			phase = Phase.EndOfFrame;
-			RunCoroutines();
-			phase = Phase.Other;
 
+			// Destroyed before rendering, so end-of-frame coroutines no longer find them, as in Unity.
 			foreach (var pair in destroyQueue.ToArray())
 				if (pair.Value <= Time.time)
 				{
 					destroyQueue.Remove(pair);
 					DestroyNow(pair.Key);
 				}
+
+			phase = Phase.EndOfFrame;
+			RunCoroutines();
+			phase = Phase.Other;
 		}
 
 		static List<Behaviour> Behaviours()
