@@ -219,6 +219,7 @@ public static class Scenes
 			"nextLevelButton", next, "restartLevelButton", Button(panel, "Restart", tally.RestartLevel), "quitButton", Button(panel, "Quit", tally.QuitToMenu),
 			"stars", stars, "ticker", Add<AudioSource>("Ticker", t));
 		tally.ticker.clip = Clip("Tick", 0.05f);
+		tally.enabled = false;  // LevelComplete enables it once the panel is set up
 
 		var buildings = new AnimatedBuilding[2];
 		for (int w = 0; w < buildings.Length; w++)
