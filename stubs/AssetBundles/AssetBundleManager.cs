@@ -88,12 +88,9 @@ namespace AssetBundles
 
     public static class AssetBundleManager
     {
-        internal static string baseDownloadingURL;
-
         // Kept, though nothing is downloaded.
         public static void SetSourceAssetBundleURL(string absolutePath)
         {
-            baseDownloadingURL = absolutePath;
         }
 
         public static AssetBundleLoadManifestOperation Initialize()
@@ -110,11 +107,6 @@ namespace AssetBundles
         public static AssetBundleLoadAssetOperation LoadAssetAsync(string assetBundleName, string assetName, Type type)
         {
             return new AssetBundleLoadResourceOperation(assetName);
-        }
-
-        internal static void ResetStatics()
-        {
-            baseDownloadingURL = null;
         }
     }
 }

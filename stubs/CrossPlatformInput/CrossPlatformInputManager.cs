@@ -54,11 +54,6 @@ namespace UnityStandardAssets.CrossPlatformInput
             axes[name] = value;
         }
 
-        public static void SetAxisZero(string name)
-        {
-            axes[name] = 0f;
-        }
-
         // Held at once, until SetButtonUp.
         public static void SetButtonDown(string name)
         {

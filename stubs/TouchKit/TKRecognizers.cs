@@ -218,7 +218,6 @@ public class TKSwipeRecognizer : TKAbstractGestureRecognizer
     public TKSwipeDirection completedSwipeDirection;
     public float swipeVelocity; // centimetres a second
     public Vector2 startPoint; // screen pixels
-    public Vector2 endPoint;
 
     private bool recognized;
 
@@ -231,7 +230,6 @@ public class TKSwipeRecognizer : TKAbstractGestureRecognizer
     {
         recognized = false;
         startPoint = touch.position;
-        endPoint = touch.position;
     }
 
     protected override void TouchMoved(TKTouch touch)
@@ -257,7 +255,6 @@ public class TKSwipeRecognizer : TKAbstractGestureRecognizer
     {
         if (recognized)
         {
-            endPoint = touch.position;
             return;
         }
         float elapsed = Time.unscaledTime - touch.startTime;
@@ -266,7 +263,6 @@ public class TKSwipeRecognizer : TKAbstractGestureRecognizer
         if (distance >= minimumDistance && elapsed <= timeToSwipe)
         {
             recognized = true;
-            endPoint = touch.position;
             completedSwipeDirection = Direction(delta);
             swipeVelocity = distance / Mathf.Max(elapsed, 0.001f);
             if (gestureRecognizedEvent != null)

@@ -8,7 +8,6 @@ namespace UnityEngine
 		public int shortNameHash { get; internal set; }
 		public int fullPathHash { get; internal set; }
 		public float length { get; internal set; }
-		public float normalizedTime { get; internal set; }
 
 		// True for the state's short name or its full path ("Base Layer.Name").
 		public bool IsName(string name)
@@ -33,8 +32,6 @@ namespace UnityEngine
 
 		int stateHash;
 		int statePathHash;
-		float stateTime;
-		float stateStart;
 
 		// The last trigger set by name (or null), for the host and tests to read.
 		public string lastTrigger { get; private set; }
@@ -65,23 +62,16 @@ namespace UnityEngine
 		public bool GetBool(int id) { bool v; return bools.TryGetValue(id, out v) && v; }
 
 		public void SetFloat(string name, float value) { floats[StringToHash(name)] = value; }
-		public void SetFloat(int id, float value) { floats[id] = value; }
 		public float GetFloat(string name) { return GetFloat(StringToHash(name)); }
 		public float GetFloat(int id) { float v; return floats.TryGetValue(id, out v) ? v : 0f; }
 
 		public void SetInteger(string name, int value) { ints[StringToHash(name)] = value; }
-		public void SetInteger(int id, int value) { ints[id] = value; }
 		public int GetInteger(string name) { return GetInteger(StringToHash(name)); }
 		public int GetInteger(int id) { int v; return ints.TryGetValue(id, out v) ? v : 0; }
 
 		// A trigger is a bool parameter that the state machine would reset; GetBool reads it.
 		public void SetTrigger(string name) { lastTrigger = name; bools[StringToHash(name)] = true; }
-		public void SetTrigger(int id) { string n; lastTrigger = names.TryGetValue(id, out n) ? n : null; bools[id] = true; }
 		public void ResetTrigger(string name) { bools[StringToHash(name)] = false; }
-		public void ResetTrigger(int id) { bools[id] = false; }
-
-		// Length in seconds of a state's clip (default 1), as the controller would give it.
-		public void SetStateLength(string stateName, float seconds) { stateLengths[StringToHash(stateName)] = seconds; }
 
 		public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity)
 		{
@@ -102,8 +92,6 @@ namespace UnityEngine
 				stateHash = stateNameHash;
 				statePathHash = n != null ? StringToHash(LayerName + "." + n) : stateNameHash;
 			}
-			stateStart = float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime;
-			stateTime = 0f;
 		}
 
 		float StateLength()
@@ -111,9 +99,6 @@ namespace UnityEngine
 			float len;
 			return stateLengths.TryGetValue(stateHash, out len) ? len : 1f;
 		}
-
-		// Time in the state runs with scaled time and speed while the animator is enabled.
-		void Update() { stateTime += Time.deltaTime * speed; }
 
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
 		{
@@ -123,7 +108,6 @@ namespace UnityEngine
 				shortNameHash = stateHash,
 				fullPathHash = statePathHash,
 				length = len,
-				normalizedTime = stateStart + (len > 0f ? stateTime / len : 0f)
 			};
 		}
 

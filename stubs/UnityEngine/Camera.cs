@@ -6,7 +6,6 @@ namespace UnityEngine
 	public class Camera : Behaviour
 	{
 		public float depth;
-		public bool orthographic = true;
 		public float orthographicSize = 5f;
 
 		// The first enabled camera on an active object tagged MainCamera.

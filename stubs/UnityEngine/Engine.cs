@@ -225,10 +225,7 @@ namespace UnityEngine
 		public static float unscaledTime { get; private set; }
 		public static float unscaledDeltaTime { get; private set; }
 		public static float realtimeSinceStartup { get { return unscaledTime; } }
-		public static float timeSinceLevelLoad { get { return time; } }
 		public static float deltaTime { get { return inFixedStep ? fixedDeltaTime : frameDelta; } }
-		public static float smoothDeltaTime { get { return frameDelta; } }
-		public static float fixedTime { get { return time; } }
 		public static float timeScale = 1f;
 		public static float fixedDeltaTime = 0.02f;
 		public static int frameCount { get; private set; }

@@ -20,7 +20,6 @@ namespace UnityEngine
 		public string tag = "Untagged";
 		public int layer;
 		public Transform transform { get; internal set; }
-		public GameObject gameObject { get { return this; } }
 
 		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, new Type[0]) { }
@@ -55,8 +54,6 @@ namespace UnityEngine
 			else if (was && !activeInHierarchy) Engine.Deactivate(this);
 		}
 
-		public bool CompareTag(string tag) { return this.tag == tag; }
-
 		// ---- Components ----
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 		public Component AddComponent(Type type)
@@ -81,7 +78,6 @@ namespace UnityEngine
 			return null;
 		}
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
-		public Component GetComponent(string type) { return components.FirstOrDefault(c => !c.destroyed && c.GetType().Name == type); }
 		public Component[] GetComponents(Type type) { return components.Where(c => !c.destroyed && type.IsInstanceOfType(c)).ToArray(); }
 		public T[] GetComponents<T>() { return GetComponents(typeof(T)).Cast<T>().ToArray(); }
 
@@ -110,12 +106,6 @@ namespace UnityEngine
 			return null;
 		}
 		public T GetComponentInParent<T>() { return (T)(object)GetComponentInParent(typeof(T)); }
-		public T[] GetComponentsInParent<T>(bool includeInactive = false)
-		{
-			var found = new List<T>();
-			for (var t = transform; t != null; t = t.parent) found.AddRange(t.gameObject.GetComponents<T>());
-			return found.ToArray();
-		}
 
 		// ---- Messages ----
 		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
@@ -170,10 +160,6 @@ namespace UnityEngine
 		public static GameObject FindGameObjectWithTag(string tag)
 		{
 			return all.FirstOrDefault(go => !go.destroyed && go.activeInHierarchy && go.tag == tag);
-		}
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			return all.Where(go => !go.destroyed && go.activeInHierarchy && go.tag == tag).ToArray();
 		}
 	}
 }

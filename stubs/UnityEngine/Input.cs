@@ -1,6 +1,5 @@
 // Part of a plain stand-in for the Unity engine: Input, fed by the host; Down/Up hold only in the frame the state changed.
 using System.Collections.Generic;
-using System.Linq;
 
 namespace UnityEngine
 {
@@ -10,21 +9,15 @@ namespace UnityEngine
 	{
 		public int fingerId;
 		public Vector2 position;
-		public Vector2 deltaPosition;
-		public float deltaTime;
-		public int tapCount;
 		public TouchPhase phase;
 	}
 
 	public enum KeyCode
 	{
-		None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
 		Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
 		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-		Delete = 127, UpArrow = 273, DownArrow, RightArrow, LeftArrow,
 		F1 = 282, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12,
-		RightShift = 303, LeftShift, RightControl, LeftControl, RightAlt, LeftAlt,
-		Mouse0 = 323, Mouse1, Mouse2, JoystickButton0 = 330, JoystickButton1, JoystickButton2, JoystickButton3
+		RightShift = 303, LeftShift, RightAlt = 307, LeftAlt
 	}
 
 	public static class Input
@@ -35,10 +28,6 @@ namespace UnityEngine
 		internal static Touch[] wantedTouches = new Touch[0];
 		public static Vector3 mousePosition { get; internal set; }
 		public static Touch[] touches { get; private set; } = new Touch[0];
-		public static int touchCount { get { return touches.Length; } }
-		public static bool touchSupported { get { return true; } }
-		public static bool anyKey { get { return held.Count > 0; } }
-		public static bool anyKeyDown { get { return held.Except(before).Any(); } }
 
 		internal static void NextFrame()
 		{
@@ -57,13 +46,9 @@ namespace UnityEngine
 		public static bool GetButton(string name) { return Held("button:" + name); }
 		public static bool GetButtonDown(string name) { return Down("button:" + name); }
 		public static bool GetButtonUp(string name) { return Up("button:" + name); }
-		public static bool GetMouseButton(int button) { return Held("mouse:" + button); }
 		public static bool GetMouseButtonDown(int button) { return Down("mouse:" + button); }
-		public static bool GetMouseButtonUp(int button) { return Up("mouse:" + button); }
 		public static float GetAxis(string name) { float v; return axes.TryGetValue(name, out v) ? v : 0f; }
 		public static float GetAxisRaw(string name) { return GetAxis(name); }
-		public static Touch GetTouch(int index) { return touches[index]; }
-		public static string[] GetJoystickNames() { return new string[0]; }
 
 		internal static void ResetStatics()
 		{

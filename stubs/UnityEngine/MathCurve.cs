@@ -7,20 +7,11 @@ namespace UnityEngine
     {
         float m_Time;
         float m_Value;
-        float m_InTangent;
-        float m_OutTangent;
 
-        public Keyframe(float time, float value) { m_Time = time; m_Value = value; m_InTangent = 0f; m_OutTangent = 0f; }
-        public Keyframe(float time, float value, float inTangent, float outTangent)
-        {
-            m_Time = time; m_Value = value; m_InTangent = inTangent; m_OutTangent = outTangent;
-        }
+        public Keyframe(float time, float value) { m_Time = time; m_Value = value; }
 
         public float time { get { return m_Time; } set { m_Time = value; } }
         public float value { get { return m_Value; } set { m_Value = value; } }
-        // Kept for callers that set them; Evaluate draws straight lines between keys.
-        public float inTangent { get { return m_InTangent; } set { m_InTangent = value; } }
-        public float outTangent { get { return m_OutTangent; } set { m_OutTangent = value; } }
     }
 
     [Serializable]
@@ -40,30 +31,6 @@ namespace UnityEngine
                 m_Keys = value == null ? new Keyframe[0] : (Keyframe[])value.Clone();
                 Array.Sort(m_Keys, (a, b) => a.time.CompareTo(b.time));
             }
-        }
-
-        public int length { get { return m_Keys.Length; } }
-        public Keyframe this[int index] { get { return m_Keys[index]; } }
-
-        public int AddKey(float time, float value) { return AddKey(new Keyframe(time, value)); }
-        public int AddKey(Keyframe key)
-        {
-            // Unity refuses a second key at the same time.
-            for (int i = 0; i < m_Keys.Length; i++)
-                if (m_Keys[i].time == key.time) return -1;
-            Keyframe[] grown = new Keyframe[m_Keys.Length + 1];
-            int at = 0;
-            while (at < m_Keys.Length && m_Keys[at].time < key.time) at++;
-            Array.Copy(m_Keys, 0, grown, 0, at);
-            grown[at] = key;
-            Array.Copy(m_Keys, at, grown, at + 1, m_Keys.Length - at);
-            m_Keys = grown;
-            return at;
-        }
-
-        public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
-        {
-            return new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
         }
 
         // Straight lines between keys; before the first and after the last key the end value holds.

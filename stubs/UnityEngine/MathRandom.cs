@@ -11,8 +11,6 @@ namespace UnityEngine
         // Host.Reset reseeds so that each test sees the same sequence.
         internal static void ResetStatics() { s_Rng = new System.Random(DefaultSeed); }
 
-        public static void InitState(int seed) { s_Rng = new System.Random(seed); }
-
         // 0..1 with both ends included, as Unity's.
         public static float value { get { return s_Rng.Next(0x1000001) / 16777216f; } }
 
@@ -43,27 +41,6 @@ namespace UnityEngine
                 double radius = Math.Sqrt(s_Rng.NextDouble());
                 return new Vector2((float)(radius * Math.Cos(angle)), (float)(radius * Math.Sin(angle)));
             }
-        }
-
-        public static Vector3 onUnitSphere
-        {
-            get
-            {
-                double z = s_Rng.NextDouble() * 2.0 - 1.0;
-                double angle = s_Rng.NextDouble() * 2.0 * Math.PI;
-                double r = Math.Sqrt(1.0 - z * z);
-                return new Vector3((float)(r * Math.Cos(angle)), (float)(r * Math.Sin(angle)), (float)z);
-            }
-        }
-
-        public static Vector3 insideUnitSphere
-        {
-            get { return onUnitSphere * (float)Math.Pow(s_Rng.NextDouble(), 1.0 / 3.0); }
-        }
-
-        public static Quaternion rotation
-        {
-            get { return Quaternion.Euler(Range(0f, 360f), Range(0f, 360f), Range(0f, 360f)); }
         }
     }
 }

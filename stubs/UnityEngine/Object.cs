@@ -28,7 +28,6 @@ namespace UnityEngine
 		public override bool Equals(object other) { return ReferenceEquals(this, other); }
 		public override int GetHashCode() { return base.GetHashCode(); }
 		public override string ToString() { return name + " (" + GetType().Name + ")"; }
-		public int GetInstanceID() { return base.GetHashCode(); }
 
 		// ---- Destroy ----
 		public static void Destroy(Object obj) { Destroy(obj, 0f); }
@@ -37,7 +36,6 @@ namespace UnityEngine
 			if (IsNull(obj)) return;
 			Engine.destroyQueue.Add(new KeyValuePair<Object, float>(obj, Time.time + t));
 		}
-		public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
 
 		public static void DontDestroyOnLoad(Object target)
 		{
@@ -65,10 +63,8 @@ namespace UnityEngine
 		// ---- Instantiate: copies the hierarchy, remapping references inside it ----
 		public static Object Instantiate(Object original) { return Clone(original, null, null, null); }
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Clone(original, position, rotation, null); }
-		public static Object Instantiate(Object original, Transform parent) { return Clone(original, null, null, parent); }
 		public static T Instantiate<T>(T original) where T : Object { return (T)Clone(original, null, null, null); }
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Clone(original, position, rotation, null); }
-		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Clone(original, null, null, parent); }
 
 		static Object Clone(Object original, Vector3? position, Quaternion? rotation, Transform parent)
 		{
@@ -175,18 +171,10 @@ namespace UnityEngine
 		static object CloneMember(object value) { return memberwise.Invoke(value, null); }
 	}
 
-	public class ScriptableObject : Object
-	{
-		public static T CreateInstance<T>() where T : ScriptableObject, new() { return new T(); }
-	}
-
 	public class TextAsset : Object
 	{
 		public string text { get; private set; }
 		public TextAsset() { text = ""; }
 		public TextAsset(string text) { this.text = text; }
 	}
-
-	[Flags]
-	public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSave = 52, HideAndDontSave = 61 }
 }

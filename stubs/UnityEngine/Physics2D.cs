@@ -226,10 +226,6 @@ namespace UnityEngine
 
 		public Collider2D collider { get { return hitCollider; } }
 		public Transform transform { get { return hitCollider != null ? hitCollider.transform : null; } }
-		public Vector2 point { get { return hitPoint; } }
-		public float distance { get { return hitDistance; } }
-
-		public static implicit operator bool(RaycastHit2D hit) { return hit.hitCollider != null; }
 	}
 
 	public class PhysicsMaterial2D : Object
@@ -284,8 +280,6 @@ namespace UnityEngine
 				return new Bounds(new Vector3((minX + maxX) * 0.5f, (minY + maxY) * 0.5f, z), new Vector3(maxX - minX, maxY - minY, 0f));
 			}
 		}
-
-		public bool IsTouchingLayers(int layerMask = Physics2D.AllLayers) { return Physics2D.IsTouchingLayers(this, layerMask); }
 	}
 
 	public class BoxCollider2D : Collider2D

@@ -33,8 +33,6 @@ namespace UnityEngine
 			foreach (var pair in source.colors) colors[pair.Key] = pair.Value;
 		}
 
-		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
-
 		public void SetFloat(string name, float value) { floats[name] = value; }
 		public float GetFloat(string name) { float v; return floats.TryGetValue(name, out v) ? v : 0f; }
 		public void SetColor(string name, Color value) { colors[name] = value; }
@@ -60,30 +58,13 @@ namespace UnityEngine
 	{
 		public Texture2D texture { get; private set; }
 		public Rect rect { get; private set; }
-		// In pixels from the rect's bottom-left corner, as in Unity.
-		public Vector2 pivot { get; private set; }
-		public float pixelsPerUnit { get; private set; }
 
-		// Local bounds in world units around the pivot.
-		public Bounds bounds
-		{
-			get
-			{
-				Vector3 size = new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0f);
-				Vector3 centre = new Vector3((rect.width * 0.5f - pivot.x) / pixelsPerUnit, (rect.height * 0.5f - pivot.y) / pixelsPerUnit, 0f);
-				return new Bounds(centre, size);
-			}
-		}
-
-		// The pivot is given normalized (0..1 over the rect).
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f)
 		{
 			return new Sprite
 			{
 				texture = texture,
 				rect = rect,
-				pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height),
-				pixelsPerUnit = pixelsPerUnit
 			};
 		}
 	}

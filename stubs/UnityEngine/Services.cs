@@ -9,18 +9,11 @@ namespace UnityEngine.SceneManagement
 {
 	public enum LoadSceneMode { Single = 0, Additive = 1 }
 
-	public struct Scene
-	{
-		public string name;
-	}
-
 	public static class SceneManager
 	{
 		internal static Dictionary<string, Action> builders = new Dictionary<string, Action>();
 		static List<KeyValuePair<string, LoadSceneMode>> pending = new List<KeyValuePair<string, LoadSceneMode>>();
-		static string active = "";
 
-		public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
 		public static void LoadScene(string sceneName, LoadSceneMode mode)
 		{
 			if (!builders.ContainsKey(sceneName))
@@ -30,7 +23,6 @@ namespace UnityEngine.SceneManagement
 			}
 			pending.Add(new KeyValuePair<string, LoadSceneMode>(sceneName, mode));
 		}
-		public static Scene GetActiveScene() { return new Scene { name = active }; }
 
 		// Loads requested at the start of the next frame, as the engine does.
 		internal static void RunPending()
@@ -41,7 +33,6 @@ namespace UnityEngine.SceneManagement
 			{
 				if (load.Value == LoadSceneMode.Single)
 				{
-					active = load.Key;
 					foreach (var go in GameObject.all.ToArray())
 						if (go.transform.parent == null && !go.dontDestroy) Engine.DestroyNow(go);
 				}
@@ -49,7 +40,7 @@ namespace UnityEngine.SceneManagement
 			}
 		}
 
-		internal static void ResetStatics() { builders.Clear(); pending.Clear(); active = ""; }
+		internal static void ResetStatics() { builders.Clear(); pending.Clear(); }
 	}
 }
 
@@ -96,7 +87,6 @@ namespace UnityEngine
 		public static float GetFloat(string key) { return Get(key, 0f); }
 		public static float GetFloat(string key, float defaultValue) { return Get(key, defaultValue); }
 		public static string GetString(string key) { return Get(key, ""); }
-		public static string GetString(string key, string defaultValue) { return Get(key, defaultValue); }
 		public static bool HasKey(string key) { return Values.ContainsKey(key); }
 		public static void DeleteKey(string key) { Values.Remove(key); Save(); }
 		public static void DeleteAll() { Values.Clear(); Save(); }
@@ -120,8 +110,6 @@ namespace UnityEngine
 		public static string persistentDataPath { get; internal set; } = defaultDataPath;
 		public static string dataPath { get { return AppContext.BaseDirectory; } }
 		public static RuntimePlatform platform { get; internal set; } = RuntimePlatform.LinuxPlayer;
-		public static bool isMobilePlatform { get { return platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer; } }
-		public static bool isEditor { get { return false; } }
 		internal static bool quitRequested;
 
 		public static void Quit() { quitRequested = true; }
@@ -183,7 +171,6 @@ namespace UnityEngine
 		public static int height { get; internal set; } = 720;
 		public static float dpi { get; internal set; } = 96f;
 		public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
-		public static bool fullScreen;
 		internal static void ResetStatics() { width = 1280; height = 720; dpi = 96f; orientation = ScreenOrientation.LandscapeLeft; }
 	}
 
@@ -194,22 +181,16 @@ namespace UnityEngine
 	{
 		public static bool visible = true;
 		public static CursorLockMode lockState;
-		public static Texture2D texture { get; private set; }
-		public static void SetCursor(Texture2D texture, Vector2 hotspot, CursorMode cursorMode) { Cursor.texture = texture; }
-		internal static void ResetStatics() { visible = true; lockState = CursorLockMode.None; texture = null; }
+		public static void SetCursor(Texture2D texture, Vector2 hotspot, CursorMode cursorMode) { }
+		internal static void ResetStatics() { visible = true; lockState = CursorLockMode.None; }
 	}
 
 	public static class Debug
 	{
 		public static void Log(object message) { Console.WriteLine(message); }
-		public static void Log(object message, Object context) { Log(message); }
 		public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
-		public static void LogWarning(object message, Object context) { LogWarning(message); }
 		public static void LogError(object message) { Console.WriteLine("Error: " + message); }
-		public static void LogError(object message, Object context) { LogError(message); }
 		public static void LogException(Exception exception) { Console.WriteLine("Exception: " + exception); }
-		public static void DrawLine(Vector3 start, Vector3 end) { }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
 	}
 
 	public static class Resources

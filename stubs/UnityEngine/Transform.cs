@@ -31,21 +31,16 @@ namespace UnityEngine
 			set { localRotation = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value; }
 		}
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-		public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
 		public Vector3 lossyScale
 		{
 			get { return parentTransform == null ? localScale : Vector3.Scale(parentTransform.lossyScale, localScale); }
 		}
-		public Vector3 right { get { return rotation * Vector3.right; } }
-		public Vector3 up { get { return rotation * Vector3.up; } }
-		public Vector3 forward { get { return rotation * Vector3.forward; } }
 
 		public Vector3 TransformPoint(Vector3 point)
 		{
 			var local = localPosition + localRotation * Vector3.Scale(localScale, point);
 			return parentTransform == null ? local : parentTransform.TransformPoint(local);
 		}
-		public Vector3 TransformPoint(float x, float y, float z) { return TransformPoint(new Vector3(x, y, z)); }
 		public Vector3 InverseTransformPoint(Vector3 point)
 		{
 			var p = parentTransform == null ? point : parentTransform.InverseTransformPoint(point);
@@ -54,7 +49,6 @@ namespace UnityEngine
 		}
 		static float Divide(float a, float b) { return b == 0f ? 0f : a / b; }
 
-		public void SetParent(Transform p) { SetParent(p, true); }
 		public void SetParent(Transform p, bool worldPositionStays)
 		{
 			if (p == parentTransform) return;
@@ -88,8 +82,6 @@ namespace UnityEngine
 			}
 			return t;
 		}
-		public Transform FindChild(string name) { return Find(name); }
-		public bool IsChildOf(Transform p) { for (var t = this; t != null; t = t.parentTransform) if (t == p) return true; return false; }
 
 		List<Transform> siblings { get { return parentTransform != null ? parentTransform.children : null; } }
 		public int GetSiblingIndex() { return siblings == null ? 0 : siblings.IndexOf(this); }
@@ -101,14 +93,7 @@ namespace UnityEngine
 			list.Insert(Mathf.Clamp(index, 0, list.Count), this);
 		}
 		public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-		public void SetAsFirstSibling() { SetSiblingIndex(0); }
 
-		public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
-		public void Translate(Vector3 translation, Space relativeTo)
-		{
-			position += relativeTo == Space.Self ? rotation * translation : translation;
-		}
-		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
 		public void Rotate(Vector3 eulers) { Rotate(eulers, Space.Self); }
 		public void Rotate(Vector3 eulers, Space relativeTo)
 		{
@@ -117,7 +102,6 @@ namespace UnityEngine
 			else rotation = q * rotation;
 		}
 		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
-		public void Rotate(float x, float y, float z, Space relativeTo) { Rotate(new Vector3(x, y, z), relativeTo); }
 	}
 
 	public class RectTransform : Transform
@@ -126,8 +110,5 @@ namespace UnityEngine
 		public Vector2 sizeDelta;
 		public Vector2 anchorMin = new Vector2(0.5f, 0.5f);
 		public Vector2 anchorMax = new Vector2(0.5f, 0.5f);
-		public Vector2 pivot = new Vector2(0.5f, 0.5f);
-		public Vector2 offsetMin, offsetMax;
-		public Rect rect { get { return new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y); } }
 	}
 }

@@ -17,29 +17,17 @@ public class LevelJobsTests : GameTest
 	LevelTally tally;
 	CountdownTimer timer;
 
-	// Fills a component's unset engine-type fields as a scene would: empty strings and arrays, a child holding each UI part.
-	static T Wire<T>(T c) where T : Component
-	{
-		for (var t = c.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
-			foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-			{
-				var type = f.FieldType;
-				if (f.GetValue(c) != null) continue;
-				if (type == typeof(string)) f.SetValue(c, "");
-				else if (type == typeof(GameObject)) f.SetValue(c, Make(f.Name, c.transform));
-				else if (type == typeof(Transform)) f.SetValue(c, Make(f.Name, c.transform).transform);
-				else if (type.IsArray) f.SetValue(c, Array.CreateInstance(type.GetElementType(), 0));
-				else if (typeof(Component).IsAssignableFrom(type) && type.Namespace != null && !type.IsAbstract)
-				{
-					var go = Make(f.Name, c.transform, type);
-					if (type == typeof(Button) || type == typeof(HorizontalLayoutGroup)) { Make<Text>("Text", go.transform); Make<Image>("Image", go.transform); }
-					f.SetValue(c, go.GetComponent(type));
-				}
-			}
-		return c;
-	}
+	// Wires what a scene would; each engine part on a child of its own.
+	static T Wire<T>(T c) where T : Component { return Wire(c, Part); }
 
-	static T[] N<T>(int n, Func<int, T> make) { return Enumerable.Range(0, n).Select(make).ToArray(); }
+	static object Part(Type type, string name, Transform parent)
+	{
+		if (type == typeof(Transform)) return Make(name, parent).transform;
+		if (!typeof(Component).IsAssignableFrom(type) || type.Namespace == null || type.IsAbstract) return null;
+		var go = Make(name, parent, type);
+		if (type == typeof(Button) || type == typeof(HorizontalLayoutGroup)) { Make<Text>("Text", go.transform); Make<Image>("Image", go.transform); }
+		return go.GetComponent(type);
+	}
 
 	static GameObject Avatar()
 	{
@@ -73,7 +61,7 @@ public class LevelJobsTests : GameTest
 			gm.worldIndex = gm.levelIndex = 1;
 			var ui = Make<Canvas>("UI").transform;
 			hud = Wire(Make<HUDManager>("HUD", ui));
-			hud.countdownTimer = timer = Make("Timer", ui, typeof(Text), typeof(CanvasGroup), typeof(Animator), typeof(CountdownTimer)).GetComponent<CountdownTimer>();
+			hud.countdownTimer = timer = Timer(ui);
 			hud.pauseButton = Make<PauseButton>("Pause", ui);
 			var panels = Make<PanelManager>("Panels", ui);
 			var box = panels.inventoryBox = Make("Inventory", ui, typeof(Image), typeof(InventoryBox)).GetComponent<InventoryBox>();
@@ -87,10 +75,7 @@ public class LevelJobsTests : GameTest
 			hud.levelTally = tally = Wire(panel.GetComponent<LevelTally>());
 			// Off in the scene: LevelComplete turns it on as the panel opens.
 			tally.enabled = false;
-			Host.Set(tally, "rivetString", new[] { "Rivets", "Bolts" });
-			Host.Set(tally, "rivetSprites", new Sprite[2]);
-			Host.Set(tally, "pointsPerSecondsLeft", 10);
-			Host.Set(tally, "pointsPerRivetsLeft", 5);
+			Fill(tally, "rivetString", new[] { "Rivets", "Bolts" }, "rivetSprites", new Sprite[2], "pointsPerSecondsLeft", 10, "pointsPerRivetsLeft", 5);
 			var stars = Make<StarDisplay>("Stars", panel.transform);
 			Host.Set(stars, "stars", N(3, i => Make<Image>("Star", stars.transform)));
 			Host.Set(tally, "stars", stars);
@@ -141,13 +126,6 @@ public class LevelJobsTests : GameTest
 		PanelManager.instance.CloseCurrent();
 	}
 
-	static Animator Panel(string name, Transform parent)
-	{
-		var go = Make(name, parent, typeof(Animator));
-		go.SetActive(false);
-		return go.GetComponent<Animator>();
-	}
-
 	string Message(bool big = false) { return Host.Get<Text>(hud, big ? "bigMessageBox" : "messageBox").text; }
 	Collider2D Player { get { return avatar.GetComponent<Collider2D>(); } }
 	bool Controls { get { return avatar.GetComponent<SpriteCharacter2DUserControl>().enabled; } }
@@ -163,19 +141,14 @@ public class LevelJobsTests : GameTest
 		Play(0, new[] { 1 }, () =>
 		{
 			messages = Make("Messages", level.transform, typeof(BoxCollider2D), typeof(MessageTrigger)).GetComponent<MessageTrigger>();
-			Host.Set(messages, "messageToDisplay", new[] { "Mind<br>the gap", "Out of Time 2" });
-			Host.Set(messages, "duration", new[] { 1f });
-			Host.Set(messages, "pauseDuration", new float[0]);
-			Host.Set(messages, "lockControls", true);
+			Fill(messages, "messageToDisplay", new[] { "Mind<br>the gap", "Out of Time 2" }, "duration", new[] { 1f }, "pauseDuration", new float[0], "lockControls", true);
 			trigger = Make("Switch", level.transform, typeof(BoxCollider2D), typeof(TriggerTrigger)).GetComponent<TriggerTrigger>();
 			Host.Set(trigger, "triggers", new[] { messages.GetComponent<Collider2D>(), wall = Make<BoxCollider2D>("Wall", level.transform) });
 			Host.Set(trigger, "playMessageTriggers", true);
 			info = Make<InfoBox>("Info", level.transform);
 			Make<Animator>("Pulse", info.transform);
 			info.panel = Make<Animator>("InfoPanel");
-			Host.Set(exit, "requirePineBranch", true);
-			Host.Set(exit, "pineBranchMessage", "Bring the pine branch");
-			Host.Set(exit, "pineBranchSprite", branch = Make<SpriteRenderer>("Branch", exit.transform));
+			Fill(exit, "requirePineBranch", true, "pineBranchMessage", "Bring the pine branch", "pineBranchSprite", branch = Make<SpriteRenderer>("Branch", exit.transform));
 		});
 		Assert.False(wall.enabled);
 		trigger.SendMessage("OnTriggerEnter2D", Player);
@@ -436,9 +409,7 @@ public class LevelJobsTests : GameTest
 			var ui = hud.transform.parent;
 			Wire(Make<GameOptions>("Options")).languageNames = new[] { "English" };
 			touch = Make<TouchscreenControls>("Touch", ui);
-			Host.Set(touch, "touchPadGraphic", Pad("Pad", ui));
-			Host.Set(touch, "jumpCrouchGraphic", Pad("Swipe", ui));
-			Host.Set(touch, "buildRemoveGraphic", Make("Marker", Make("Build", ui, typeof(RectTransform), typeof(Animator)).transform, typeof(Image), typeof(BuildRemoveGraphic)).GetComponent<BuildRemoveGraphic>());
+			Fill(touch, "touchPadGraphic", Pad("Pad", ui), "jumpCrouchGraphic", Pad("Swipe", ui), "buildRemoveGraphic", Make("Marker", Make("Build", ui, typeof(RectTransform), typeof(Animator)).transform, typeof(Image), typeof(BuildRemoveGraphic)).GetComponent<BuildRemoveGraphic>());
 			var pause = Wire(Make<PauseGame>("PauseGame", ui));
 			Host.Set(pause, "pausePanel", pausePanel = Panel("PausePanel", ui));
 			Host.Set(pause, "pauseButton", hud.pauseButton);

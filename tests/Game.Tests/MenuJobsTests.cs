@@ -1,9 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
+using Object = UnityEngine.Object;
 
 public class MenuJobsTests : GameTest
 {
@@ -11,85 +13,38 @@ public class MenuJobsTests : GameTest
 	PanelManager pm;
 	HUDManager hud;
 	EventSystem es;
-	GameObject loading;
-	readonly System.Collections.Generic.List<string> loaded = new System.Collections.Generic.List<string>();
+	readonly List<string> loaded = new List<string>();
 
-	// The menu's frame: a game manager that is not booting, and the UI.
+	// The menu's frame: a game manager that is not booting, and the UI scene's event system, options, HUD and a panel
+	// manager, which stays off until Open.
 	void Menu(params int[] levels)
 	{
 		gm = Make<GameManager>("GameManager");
 		gm.enabled = false;
 		gm.worlds = levels.Select(n => new GameManager.Levels { levels = new int[n] }).ToArray();
-		Ui();
-	}
-
-	// The UI scene: event system, options, the HUD and a panel manager, which stays off until the boot opens it.
-	void Ui()
-	{
 		es = Make<EventSystem>("EventSystem");
 		Make<GameOptions>("GameOptions").languageNames = new[] { "English" };
-		hud = Make("HUD", null, typeof(HUDManager), typeof(InputSourceDetection)).GetComponent<HUDManager>();
-		Host.Set(hud, "messageBox", Make<Text>("Message", hud.transform));
-		Host.Set(hud, "bigMessageBox", Make<Text>("BigMessage", hud.transform));
-		Host.Set(hud, "loadingScreen", loading = Make("Loading", hud.transform));
-		hud.scoreBox = Make<Text>("Score", hud.transform);
-		hud.countdownTimer = Make("Timer", hud.transform, typeof(CanvasGroup), typeof(CountdownTimer)).GetComponent<CountdownTimer>();
+		hud = Hud();
+		hud.gameObject.AddComponent<InputSourceDetection>();
 		hud.pauseButton = Make<PauseButton>("Pause", hud.transform);
-		hud.inventoryBox = (RectTransform)Make("Inventory", hud.transform, typeof(RectTransform)).transform;
 		pm = Make<PanelManager>("Panels");
 		pm.enabled = false;
 		pm.initiallyOpen = pm.mainMenu = Panel("MainMenu");
-		pm.passwordScreen = Panel("Password");
 	}
 
-	// The boot (example/Scenes.cs was not there yet): the first scene holds the game manager and the main camera, the
-	// others load from it.
-	void Boot(Action setup = null)
+	// The boot through the start's scenes, first added to its first scene; the levels it lacks are recorded when asked for.
+	void Boot(Action first = null)
 	{
-		Scene("UI", Ui);
-		Scene("audio", () =>
-		{
-			var music = Make<Jukebox>("Jukebox");
-			music.defaultClips = new[] { AudioClip.Create("menu", 44100, 1, 44100, false) };
-			Host.Set(music, "registerWithGameManager", true);
-			// Without a pause the jukebox turns itself off in OnEnable, so its Start, which registers it, would never run.
-			music.pauseBetweenClips = 2f;
-			var ambiance = Make("Ambiance", null, typeof(AudioSource), typeof(Ambiance));
-			ambiance.GetComponent<AudioSource>().clip = music.defaultClips[0];
-			ambiance.GetComponent<AudioSource>().loop = true;
-			Host.Set(ambiance.GetComponent<Ambiance>(), "registerWithGameManager", true);
-		});
-		Scene("World1Background", () =>
-		{
-			Make<GameBackground>("Background");
-			Make("BackgroundCamera", null, typeof(Camera), typeof(BackgroundCamera));
-		});
-		for (int l = 0; l < 4; l++) Scene("World1Level" + l, () => { });
-		Scene("World2Level2", () => { });
-		Host.Load(() =>
-		{
-			Make("Main Camera", null, typeof(Camera), typeof(CameraFollow)).tag = "MainCamera";
-			gm = Make<GameManager>("GameManager");
-			gm.worlds = new[] { new GameManager.Levels { levels = new int[3] }, new GameManager.Levels { levels = new int[3] } };
-			gm.worldIndex = 1;
-			if (setup != null) setup();
-		});
-		Assert.True(Host.Until(() => pm != null && pm.CurrentPanel != null, 2f));
+		foreach (var name in new[] { "World1Level0", "World2Level2" }) Host.Scene(name, () => loaded.Add(name));
+		// The start has no password screen.
+		BootToMenu(() => { gm = Object.FindObjectOfType<GameManager>(); first?.Invoke(); }, () => PanelManager.instance.passwordScreen = Panel("Password"));
+		pm = PanelManager.instance;
 	}
-
-	void Scene(string name, Action build) { Host.Scene(name, () => { loaded.Add(name); build(); }); }
 
 	void Open(Animator first)
 	{
 		pm.initiallyOpen = first;
 		pm.enabled = true;
-	}
-
-	static Animator Panel(string name, bool open = false)
-	{
-		var p = Make<Animator>(name);
-		p.gameObject.SetActive(open);
-		return p;
 	}
 
 	static Button Btn(string name, Component parent, params Type[] more)
@@ -100,15 +55,8 @@ public class MenuJobsTests : GameTest
 	static void Press(Component b) { Press(b.gameObject); }
 	static void Press(GameObject b) { ExecuteEvents.Execute(b, new BaseEventData(EventSystem.current), ExecuteEvents.submitHandler); }
 	static void Hover(Component b) { ExecuteEvents.Execute(b.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerEnterHandler); }
+	GameObject Find(string path) { return pm.transform.Find(path).gameObject; }
 	static GameObject Selected { get { return EventSystem.current.currentSelectedGameObject; } }
-
-	static void Tap(string button)
-	{
-		Host.Button(button, true);
-		Host.Frame();
-		Host.Button(button, false);
-		Host.Frame();
-	}
 
 	[Fact]
 	public void Job1_BootToMainMenu()
@@ -116,10 +64,15 @@ public class MenuJobsTests : GameTest
 		PlayerPrefs.SetInt("World1Level1", 2);
 		PlayerPrefs.SetInt("World1Level2", 1);
 		Boot();
-		Assert.Equal(new[] { "UI", "audio", "World1Background" }, loaded);
+		// What the UI, audio and world 1 background scenes hold, and no level.
+		Assert.True(gm.jukebox != null && gm.jukebox == Object.FindObjectOfType<Jukebox>());
+		Assert.Equal("World1Background", gm.background.name);
+		Assert.NotNull(gm.backgroundCamera);
+		Assert.Null(Object.FindObjectOfType<GameLevel>());
+		Assert.Empty(loaded);
 		Assert.Equal(new[] { 1, 2 }, new[] { gm.currentUnlockedWorld, gm.currentUnlockedlevel });
 		Assert.Equal(new[] { 2, 1, 0, 0, 0, 0 }, gm.worlds.SelectMany(w => w.levels));
-		Assert.False(loading.activeSelf);
+		Assert.False(Host.Get<GameObject>(HUDManager.instance, "loadingScreen").activeSelf);
 		Assert.Same(pm.mainMenu, pm.CurrentPanel);
 		Assert.True(gm.menuAmbiance.GetComponent<AudioSource>().isPlaying);
 	}
@@ -152,7 +105,8 @@ public class MenuJobsTests : GameTest
 			gm.jukebox = Make<Jukebox>("Jukebox");
 			gm.jukebox.defaultClips = new[] { AudioClip.Create("menu", 44100, 1, 44100, false) };
 			gm.jukebox.GetComponent<AudioSource>().playOnAwake = true;
-			gate = Panel("Password", true);
+			gate = Panel("Password");
+			gate.gameObject.SetActive(true);
 			field = Make<InputField>("Field", gate.transform);
 			var screen = gate.gameObject.AddComponent<PasswordScreen>();
 			Host.Set(screen, "passwordField", field);
@@ -353,7 +307,7 @@ public class MenuJobsTests : GameTest
 		Open(choose);
 		Host.Frame();
 		Assert.Same(prefab, gm.avatarPrefab);
-		Assert.Null(UnityEngine.Object.FindObjectOfType<SetAvatar>());
+		Assert.Null(Object.FindObjectOfType<SetAvatar>());
 
 		Press(female);
 		Assert.True(GameOptions.instance.femaleAvatar);
@@ -375,20 +329,19 @@ public class MenuJobsTests : GameTest
 	[Fact]
 	public void Job7_StartPlayFromMenu()
 	{
-		Button yes = null, no = null;
-		Boot(() =>
-		{
-			var prompt = Make<PlayTutorialButton>("TutorialPrompt");
-			Host.Set(prompt, "yesButton", yes = Btn("Yes", prompt));
-			Host.Set(prompt, "noButton", no = Btn("No", prompt));
-		});
+		Boot();
 		Assert.Equal(new[] { 2, 3 }, new[] { gm.currentUnlockedWorld, gm.currentUnlockedlevel });
-		Press(yes);
+		Press(Find("Main Menu/New Game"));
+		Press(Find("Choose Avatar/Female"));
+		var prompt = pm.CurrentPanel;
+		Press(Find("Tutorial Prompt/Yes"));
 		Host.Frame();
 		Assert.Equal("World1Level0", loaded.Last());
-		Press(no);
+		Assert.Null(Object.FindObjectOfType<GameLevel>());
+		pm.OpenPanel(prompt);
+		Press(Find("Tutorial Prompt/No"));
 		Host.Frame();
-		Assert.Equal("World1Level1", loaded.Last());
+		Assert.NotNull(Object.FindObjectOfType<World1Level1>());
 		Assert.Equal(1, PlayerPrefs.GetInt("World1Level1"));
 		Assert.Equal(2, PlayerPrefs.GetInt("Tutorial"));
 		Assert.Equal(new[] { 1, 1, 1 }, new[] { gm.worlds[0].levels[0], gm.currentUnlockedWorld, gm.currentUnlockedlevel });
@@ -397,7 +350,7 @@ public class MenuJobsTests : GameTest
 	[Fact]
 	public void LevelStatesFromPrefs_PlayButtons_FirstLevelRaisedOnlyWhenLocked()
 	{
-		Button current = null, first = null;
+		Button first = null;
 		PlayerPrefs.SetInt("Tutorial", 2);
 		PlayerPrefs.SetInt("World1Level1", 2);
 		PlayerPrefs.SetInt("World1Level2", 2);
@@ -405,20 +358,19 @@ public class MenuJobsTests : GameTest
 		PlayerPrefs.SetInt("World2Level2", 1);
 		Boot(() =>
 		{
-			var menu = Make("Buttons");
-			current = Btn("Continue", menu.transform, typeof(SetPlayButton));
-			first = Btn("Play", menu.transform, typeof(SetPlayButton));
+			first = Btn("Play", Make("Buttons").transform, typeof(SetPlayButton));
 			Host.Set(first.GetComponent<SetPlayButton>(), "loadFirstLevel", true);
 		});
 		Assert.Equal(2, gm.tutorialLevelStatus);
 		Assert.Equal(new[] { 2, 2 }, new[] { gm.currentUnlockedWorld, gm.currentUnlockedlevel });
 		Assert.Equal(new[] { 2, 2, 1, 0, 1, 0 }, gm.worlds.SelectMany(w => w.levels));
-		Press(current);
+		Press(Find("Main Menu/Continue"));
 		Host.Frame();
 		Assert.Equal("World2Level2", loaded.Last());
+		Assert.Null(Object.FindObjectOfType<GameLevel>());
 		Press(first);
 		Host.Frame();
-		Assert.Equal("World1Level1", loaded.Last());
+		Assert.NotNull(Object.FindObjectOfType<World1Level1>());
 		Assert.Equal(2, PlayerPrefs.GetInt("World1Level1"));
 		Assert.Equal(new[] { 2, 2, 2 }, new[] { gm.worlds[0].levels[0], gm.currentUnlockedWorld, gm.currentUnlockedlevel });
 	}
@@ -440,7 +392,7 @@ public class MenuJobsTests : GameTest
 		Host.Set(label, "bestTimeGroup", Make<VerticalLayoutGroup>("Time", label.transform));
 		var stars = Make<StarDisplay>("Stars", label.transform);
 		Host.Set(stars, "starOffColor", Color.black);
-		Host.Set(stars, "stars", Enumerable.Range(0, 3).Select(i => Make<Image>("Star" + i, stars.transform)).ToArray());
+		Host.Set(stars, "stars", N(3, i => Make<Image>("Star" + i, stars.transform)));
 		Host.Set(label, "stars", stars);
 		var list = new Button[6];
 		manager.worlds = new LevelButtonManager.Levels[2];

@@ -18,13 +18,10 @@ public class PlayJobsTests : GameTest
 
 	void Play(Action build = null)
 	{
-		Host.Scene("UI", () => { }); // these objects stand for it
 		Host.Load(() =>
 		{
-			gm = Make<GameManager>("GameManager");
-			gm.enabled = false; // booted already
-			gm.level = level = Make<GameLevel>("Level");
-			root = Make("Level Root", level.transform).transform;
+			gm = InPlay(out root);
+			level = gm.level;
 			gm.lastCheckpoint = level.spawnPoint = Make("Spawn", root).transform;
 			prefabs = Make("Prefabs").transform;
 			prefabs.gameObject.SetActive(false);
@@ -33,20 +30,14 @@ public class PlayJobsTests : GameTest
 			c.transform.position = new Vector3(0, 0, -10);
 			gm.cameraFollow = cam = c.GetComponent<CameraFollow>();
 			gm.background = Make<GameBackground>("Background");
-			hud = Make<HUDManager>("HUD");
+			hud = Hud();
 			hud.enabled = false; // its Start needs a pause button, which no job here uses
-			Host.Set(hud, "messageBox", Make<Text>("Message", hud.transform));
-			Host.Set(hud, "bigMessageBox", Make<Text>("Big", hud.transform));
-			Host.Set(hud, "loadingScreen", Make("Loading", hud.transform));
 			hud.mainCanvas = Make<Canvas>("Canvas", hud.transform);
-			hud.scoreBox = Make<Text>("Score", hud.transform);
-			hud.inventoryBox = (RectTransform)Make("Box", hud.transform, typeof(RectTransform)).transform;
-			hud.countdownTimer = Make("Timer", hud.transform, typeof(Text), typeof(CanvasGroup), typeof(Animator), typeof(CountdownTimer)).GetComponent<CountdownTimer>();
 			var box = Make<PanelManager>("Panels").inventoryBox = Make<InventoryBox>("Inventory", hud.transform);
-			slots = Enumerable.Range(0, 5).Select(i => Make<Image>("Slot", box.transform)).ToArray();
+			slots = N(5, i => Make<Image>("Slot", box.transform));
 			foreach (var s in slots) Make<Text>("Count", s.transform);
 			Host.Set(box, "imageSlots", slots);
-			Host.Set(box, "images", icons = Enumerable.Range(0, 10).Select(i => Pic()).ToArray());
+			Host.Set(box, "images", icons = N(10, i => Pic()));
 			Make<RivetManager>("RivetManager").rivetHeaters = new List<SpewRivets>();
 
 			av = gm.avatar = Make("Avatar", null, typeof(Rigidbody2D), typeof(BoxCollider2D), typeof(Inventory), typeof(AvatarHealth),
@@ -427,10 +418,7 @@ public class PlayJobsTests : GameTest
 	{
 		var s = Make<EnemySpawner>("Spawner", root);
 		s.enemyPrefab = enemy;
-		Host.Set(s, "spawnOnActivate", atOnce);
-		Host.Set(s, "spawnRate", rate);
-		Host.Set(s, "numberToSpawn", count);
-		Host.Set(s, "patrolPoints", new Transform[0]);
+		Fill(s, "spawnOnActivate", atOnce, "spawnRate", rate, "numberToSpawn", count, "patrolPoints", new Transform[0]);
 		return s;
 	}
 
@@ -463,10 +451,7 @@ public class PlayJobsTests : GameTest
 			Make("Look", whirl.transform, typeof(SpriteRenderer), typeof(SpriteShake));
 			whirl.GetComponent<Hazard>().pointValue = 10;
 			var split = whirl.GetComponent<WhirlnadoSplit>();
-			Host.Set(split, "layerMask", (LayerMask)(1 << Solid));
-			Host.Set(split, "shakeIncreaseRate", 100f);
-			Host.Set(split, "removeGirdersOnDestroy", true);
-			Host.Set(split, "rivetPrefab", Item<RivetCollectible>(prefabs).gameObject);
+			Fill(split, "layerMask", (LayerMask)(1 << Solid), "shakeIncreaseRate", 100f, "removeGirdersOnDestroy", true, "rivetPrefab", Item<RivetCollectible>(prefabs).gameObject);
 			whirls = Spawner(whirl, 0, 1);
 			whirls.transform.position = new Vector3(20, 0);
 			Host.Set(whirls, "enemySize", 2);
@@ -517,9 +502,7 @@ public class PlayJobsTests : GameTest
 		var h = Make("Heater", root, typeof(SpewRivets));
 		Sound(h);
 		var spew = h.GetComponent<SpewRivets>();
-		Host.Set(spew, "rivetPrefab", Item<RivetCollectible>(prefabs).gameObject);
-		Host.Set(spew, "rivetsCanBeCollected", true);
-		Host.Set(spew, "rivetDropOffProbability", 0f);
+		Fill(spew, "rivetPrefab", Item<RivetCollectible>(prefabs).gameObject, "rivetsCanBeCollected", true, "rivetDropOffProbability", 0f);
 		return spew;
 	}
 
@@ -566,9 +549,7 @@ public class PlayJobsTests : GameTest
 		var shown = Make("Bubble", go.transform);
 		Host.Set(b, "bubble", shown);
 		b.icons = icons;
-		Host.Set(b, "iconRenderer", Make<SpriteRenderer>("Icon", shown.transform));
-		Host.Set(b, "amountLabel", Make<Text>("Amount", shown.transform));
-		Host.Set(b, "checkMark", Make<SpriteRenderer>("Check", shown.transform));
+		Fill(b, "iconRenderer", Make<SpriteRenderer>("Icon", shown.transform), "amountLabel", Make<Text>("Amount", shown.transform), "checkMark", Make<SpriteRenderer>("Check", shown.transform));
 		Sound(go);
 		return b;
 	}
@@ -578,10 +559,8 @@ public class PlayJobsTests : GameTest
 		var g = Make("Gate", root, typeof(BoxCollider2D), typeof(Gatekeeper));
 		Bubble(g);
 		var gate = g.GetComponent<Gatekeeper>();
-		Host.Set(gate, "requestedItemIndex", requests.Where((r, i) => i % 2 == 0).ToArray());
-		Host.Set(gate, "requestedItemAmount", requests.Where((r, i) => i % 2 == 1).ToArray());
-		Host.Set(gate, "messageToDisplay", "");
-		Host.Set(gate, "avatarLayer", (LayerMask)1);
+		Fill(gate, "requestedItemIndex", requests.Where((r, i) => i % 2 == 0).ToArray(), "requestedItemAmount", requests.Where((r, i) => i % 2 == 1).ToArray(),
+			"messageToDisplay", "", "avatarLayer", (LayerMask)1);
 		return gate;
 	}
 

@@ -1,4 +1,3 @@
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.Audio;
 using UnityEngine.EventSystems;
@@ -7,29 +6,14 @@ using Xunit;
 
 public class ScreenJobsTests : GameTest
 {
-	// Serialized fields as a scene holds them: name, value, name, value...
-	static void Fill(object target, params object[] fields)
-	{
-		for (int f = 0; f < fields.Length; f += 2)
-			Host.Set(target, (string)fields[f], fields[f + 1]);
-	}
+	// Wires what a scene would; texts and images each in a holder of its own.
+	static T Wire<T>(T c) where T : Component { return Wire(c, Part); }
 
-	// Wires what a scene would: empty strings, and texts, images and objects each in a holder of its own under c.
-	static T Wire<T>(T c) where T : Component
+	static object Part(System.Type type, string name, Transform parent)
 	{
-		for (var t = c.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
-			foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-			{
-				var type = f.FieldType;
-				if (f.GetValue(c) != null) continue;
-				if (type == typeof(string)) f.SetValue(c, "");
-				else if (type == typeof(GameObject)) f.SetValue(c, Make(f.Name, c.transform));
-				else if (type == typeof(Text) || type == typeof(Image))
-					f.SetValue(c, Make(f.Name, Make(f.Name, c.transform).transform, type).GetComponent(type));
-				else if (type == typeof(Text[])) f.SetValue(c, new[] { Make<Text>(f.Name, Make(f.Name, c.transform).transform) });
-				else if (type.IsArray) f.SetValue(c, System.Array.CreateInstance(type.GetElementType(), 0));
-			}
-		return c;
+		if (type == typeof(Text) || type == typeof(Image)) return Make(name, Make(name, parent).transform, type).GetComponent(type);
+		if (type == typeof(Text[])) return new[] { Make<Text>(name, Make(name, parent).transform) };
+		return null;
 	}
 
 	static GameOptions Options()
@@ -57,19 +41,12 @@ public class ScreenJobsTests : GameTest
 		Host.Axis("Horizontal", 0);
 	}
 
-	static Animator Panel(string name, Transform parent = null, params System.Type[] components)
-	{
-		var go = Make(name, parent, components);
-		go.SetActive(false);
-		return go.AddComponent<Animator>();
-	}
-
 	// The UI scene's part these screens use: the event system, the HUD and the panel manager.
 	static PanelManager Panels()
 	{
 		Make<EventSystem>("EventSystem");
 		var hud = Wire(Make<HUDManager>("HUD"));
-		hud.countdownTimer = Make("Timer", hud.transform, typeof(Text), typeof(CanvasGroup), typeof(Animator), typeof(CountdownTimer)).GetComponent<CountdownTimer>();
+		hud.countdownTimer = Timer(hud.transform);
 		hud.pauseButton = Make("Pause", hud.transform, typeof(CanvasGroup), typeof(Button), typeof(PauseButton)).GetComponent<PauseButton>();
 		var panels = Make<PanelManager>("Panels");
 		panels.inventoryBox = Wire(Make("Inventory", hud.transform, typeof(Image), typeof(InventoryBox)).GetComponent<InventoryBox>());
@@ -79,24 +56,11 @@ public class ScreenJobsTests : GameTest
 	// Panels and a game in play whose manager does not boot (that is job 1), on a level.
 	static PanelManager Play(string objective = "")
 	{
-		Host.Scene("UI", () => { });
-		var game = Make<GameManager>("GameManager");
-		game.enabled = false;
-		game.level = Make<GameLevel>("Level");
-		game.level.levelObjective = objective;
-		Make("Level Root", game.level.transform);
+		InPlay(out _).level.levelObjective = objective;
 		return Panels();
 	}
 
 	static float Alpha(Component c) { return c.GetComponent<CanvasGroup>().alpha; }
-
-	static void Press(string button)
-	{
-		Host.Button(button, true);
-		Host.Frame();
-		Host.Button(button, false);
-		Host.Frame();
-	}
 
 	static void Stick(string axis, float value)
 	{
@@ -133,10 +97,7 @@ public class ScreenJobsTests : GameTest
 	// Boots to the main menu, then plays a level as a level button does.
 	static GameManager Boot(int world, int level)
 	{
-		Scenes.Register();
-		Host.Load(Scenes.BuildFirst);
-		// Looked up without the singleton, which would make an empty manager before the UI scene loads.
-		Assert.True(Host.Until(() => Object.FindObjectOfType<PanelManager>()?.CurrentPanel != null, 5));
+		BootToMenu();
 		GameManager.instance.PlayLevel(world, level);
 		PanelManager.instance.CloseCurrent();
 		return GameManager.instance;
@@ -213,7 +174,7 @@ public class ScreenJobsTests : GameTest
 			Host.Set(localized, "useLocalizationStrings", true);
 		});
 		Host.Frame();
-		Press("Pause");
+		Tap("Pause");
 		Assert.Equal("Objective: Collect the rivets and reach the exit.", objective.text);
 		Assert.Equal("Locked", Host.Get<Text>(localized, "optionLabel").text);
 
@@ -341,7 +302,7 @@ public class ScreenJobsTests : GameTest
 		Assert.Null(PanelManager.instance.CurrentPanel);
 
 		binoculars.SendMessage("OnTriggerEnter2D", player);
-		Press("Back");
+		Tap("Back");
 		Assert.Same(media.bioPanel, PanelManager.instance.CurrentPanel);
 		Assert.Equal("Foreman", Host.Get<Text[]>(media.bioPanel.GetComponent<BioPanel>(), "infoboxName")[0].text);
 		Assert.Equal(0f, Time.timeScale);
@@ -352,29 +313,29 @@ public class ScreenJobsTests : GameTest
 	public void Job14_Pause()
 	{
 		var game = Boot(1, 1);
-		Press("Jump");
+		Tap("Jump");
 		Assert.True(Host.Until(() => Controls(game), 5));
 		var menus = PanelManager.instance;
 		var pause = Host.Get<Animator>(HUDManager.instance.GetComponent<PauseGame>(), "pausePanel");
-		Press("Pause");
+		Tap("Pause");
 		Assert.Same(pause, menus.CurrentPanel);
 		Assert.Equal(0f, Time.timeScale);
 		Assert.Equal("Objective: Collect the rivets and reach the exit.", pause.transform.Find("Objective").GetComponent<Text>().text);
 		Assert.False(Controls(game));
-		Press("Back");
+		Tap("Back");
 		Assert.True(menus.CurrentPanel == null && Time.timeScale == 1 && Controls(game));
 
 		game.AddScore(100);
 		game.avatar.transform.position = new Vector3(5, 0, 0);
-		Press("Pause");
+		Tap("Pause");
 		Click(pause, "Restart");
 		Assert.True(menus.CurrentPanel == null && Time.timeScale == 1 && game.score == 0);
 		Assert.Equal(game.level.spawnPoint.position.x, game.avatar.transform.position.x);
 		Assert.False(Controls(game));
 
-		Press("Jump");
+		Tap("Jump");
 		Assert.True(Host.Until(() => Controls(game), 5));
-		Press("Pause");
+		Tap("Pause");
 		Click(pause, "Quit");
 		Assert.Same(menus.mainMenu, menus.CurrentPanel);
 		Host.Frame();
@@ -396,7 +357,7 @@ public class ScreenJobsTests : GameTest
 		Assert.Equal("Collect the rivets and reach the exit.", Host.Get<Text>(hud, "messageBox").text);
 		Assert.False(Controls(game) || hud.scoreBox.enabled);
 
-		Press("Jump");
+		Tap("Jump");
 		Assert.True(Host.Until(() => Controls(game), 5));
 		Assert.True(hud.scoreBox.enabled && hud.countdownTimer.enabled);
 		Assert.True(Alpha(hud.countdownTimer) > 0);
@@ -419,7 +380,7 @@ public class ScreenJobsTests : GameTest
 
 		game.PlayLevel(1, 2);
 		Assert.True(Host.Until(() => camera.position.x > 1, 4));
-		Press("Jump");
+		Tap("Jump");
 		Assert.True(Host.Until(() => Controls(game), 2));
 
 		game.PlayLevel(2, 1);

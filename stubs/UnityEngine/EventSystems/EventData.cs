@@ -3,15 +3,7 @@ namespace UnityEngine.EventSystems
 {
 	public class BaseEventData
 	{
-		readonly EventSystem m_EventSystem;
-
-		public BaseEventData(EventSystem eventSystem) { m_EventSystem = eventSystem; }
-
-		public GameObject selectedObject
-		{
-			get { return m_EventSystem != null ? m_EventSystem.currentSelectedGameObject : null; }
-			set { if (m_EventSystem != null) m_EventSystem.SetSelectedGameObject(value, this); }
-		}
+		public BaseEventData(EventSystem eventSystem) { }
 	}
 
 	public class PointerEventData : BaseEventData
@@ -20,8 +12,6 @@ namespace UnityEngine.EventSystems
 
 		public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
 
-		public Vector2 position { get; set; }
 		public InputButton button { get; set; }
-		public GameObject pointerEnter { get; set; }
 	}
 }

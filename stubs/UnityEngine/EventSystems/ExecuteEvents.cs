@@ -7,7 +7,6 @@ namespace UnityEngine.EventSystems
 	public interface IEventSystemHandler { }
 	public interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnter(PointerEventData eventData); }
 	public interface IPointerExitHandler : IEventSystemHandler { void OnPointerExit(PointerEventData eventData); }
-	public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
 	public interface ISubmitHandler : IEventSystemHandler { void OnSubmit(BaseEventData eventData); }
 	public interface ISelectHandler : IEventSystemHandler { void OnSelect(BaseEventData eventData); }
 	public interface IDeselectHandler : IEventSystemHandler { void OnDeselect(BaseEventData eventData); }
@@ -23,10 +22,6 @@ namespace UnityEngine.EventSystems
 		public static EventFunction<IPointerExitHandler> pointerExitHandler
 		{
 			get { return (h, d) => h.OnPointerExit(ValidateEventData<PointerEventData>(d)); }
-		}
-		public static EventFunction<IPointerClickHandler> pointerClickHandler
-		{
-			get { return (h, d) => h.OnPointerClick(ValidateEventData<PointerEventData>(d)); }
 		}
 		public static EventFunction<ISubmitHandler> submitHandler
 		{

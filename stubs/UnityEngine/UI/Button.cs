@@ -4,7 +4,7 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-	public class Button : Selectable, IPointerClickHandler, ISubmitHandler
+	public class Button : Selectable, ISubmitHandler
 	{
 		[System.Serializable]
 		public class ButtonClickedEvent : UnityEvent { }

@@ -20,7 +20,6 @@ namespace UnityEngine.UI
 
 		public SubmitEvent onEndEdit { get { return m_OnEndEdit; } set { m_OnEndEdit = value; } }
 		public CharacterValidation characterValidation { get { return m_CharacterValidation; } set { m_CharacterValidation = value; } }
-		public bool isFocused { get { return m_AllowInput; } }
 
 		/// <summary>
 		/// As in Unity, text set while a validation is chosen keeps only the characters that the
