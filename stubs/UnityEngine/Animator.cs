@@ -28,7 +28,6 @@ namespace UnityEngine
 		readonly Dictionary<int, bool> bools = new Dictionary<int, bool>();
 		readonly Dictionary<int, float> floats = new Dictionary<int, float>();
 		readonly Dictionary<int, int> ints = new Dictionary<int, int>();
-		readonly Dictionary<int, float> stateLengths = new Dictionary<int, float>();
 
 		int stateHash;
 		int statePathHash;
@@ -94,20 +93,13 @@ namespace UnityEngine
 			}
 		}
 
-		float StateLength()
-		{
-			float len;
-			return stateLengths.TryGetValue(stateHash, out len) ? len : 1f;
-		}
-
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
 		{
-			float len = StateLength();
 			return new AnimatorStateInfo
 			{
 				shortNameHash = stateHash,
 				fullPathHash = statePathHash,
-				length = len,
+				length = 1f,
 			};
 		}
 

@@ -86,7 +86,7 @@ namespace UnityEngine
         {
             return SmoothDamp(current, target, ref currentVelocity, smoothTime, Mathf.Infinity, Time.deltaTime);
         }
-        // Critically damped spring (as Mathf.SmoothDamp) on the whole vector; the speed limit caps the change's length.
+        // Critically damped spring on the whole vector; the speed limit caps the change's length.
         public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 currentVelocity, float smoothTime, float maxSpeed, float deltaTime)
         {
             smoothTime = Math.Max(0.0001f, smoothTime);

@@ -61,12 +61,12 @@ namespace UnityEngine
 		public static T[] FindObjectsOfType<T>() where T : Object { return FindObjectsOfType(typeof(T)).Cast<T>().ToArray(); }
 
 		// ---- Instantiate: copies the hierarchy, remapping references inside it ----
-		public static Object Instantiate(Object original) { return Clone(original, null, null, null); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Clone(original, position, rotation, null); }
-		public static T Instantiate<T>(T original) where T : Object { return (T)Clone(original, null, null, null); }
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Clone(original, position, rotation, null); }
+		public static Object Instantiate(Object original) { return Clone(original, null, null); }
+		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Clone(original, position, rotation); }
+		public static T Instantiate<T>(T original) where T : Object { return (T)Clone(original, null, null); }
+		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Clone(original, position, rotation); }
 
-		static Object Clone(Object original, Vector3? position, Quaternion? rotation, Transform parent)
+		static Object Clone(Object original, Vector3? position, Quaternion? rotation)
 		{
 			if (IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
 			GameObject root = original as GameObject ?? (original as Component)?.gameObject;
@@ -95,7 +95,6 @@ namespace UnityEngine
 			}
 			rootClone.name = root.name + "(Clone)";
 			rootClone.transform.parentTransform = null;
-			if (parent != null) rootClone.transform.SetParent(parent, false);
 			if (position.HasValue) rootClone.transform.position = position.Value;
 			if (rotation.HasValue) rootClone.transform.rotation = rotation.Value;
 			Engine.Activate(rootClone);

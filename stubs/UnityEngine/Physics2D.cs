@@ -73,8 +73,7 @@ namespace UnityEngine
 					if (t < bestT)
 					{
 						bestT = t;
-						Vector2 centre = origin + dir * t;
-						best = new RaycastHit2D(c, s.ClosestPoint(centre), t);
+						best = new RaycastHit2D(c);
 					}
 				}
 			}
@@ -214,15 +213,8 @@ namespace UnityEngine
 	public struct RaycastHit2D
 	{
 		Collider2D hitCollider;
-		Vector2 hitPoint;
-		float hitDistance;
 
-		internal RaycastHit2D(Collider2D collider, Vector2 point, float distance)
-		{
-			hitCollider = collider;
-			hitPoint = point;
-			hitDistance = distance;
-		}
+		internal RaycastHit2D(Collider2D collider) { hitCollider = collider; }
 
 		public Collider2D collider { get { return hitCollider; } }
 		public Transform transform { get { return hitCollider != null ? hitCollider.transform : null; } }

@@ -16,8 +16,6 @@ namespace UnityEngine.UI
 		[SerializeField] CharacterValidation m_CharacterValidation = CharacterValidation.None;
 		[SerializeField] SubmitEvent m_OnEndEdit = new SubmitEvent();
 
-		bool m_AllowInput;
-
 		public SubmitEvent onEndEdit { get { return m_OnEndEdit; } set { m_OnEndEdit = value; } }
 		public CharacterValidation characterValidation { get { return m_CharacterValidation; } set { m_CharacterValidation = value; } }
 
@@ -59,24 +57,17 @@ namespace UnityEngine.UI
 			}
 		}
 
-		// Focuses the field (selecting it first) so it takes typing; only when active and interactable.
+		// Selects the field; only when active and interactable.
 		public void ActivateInputField()
 		{
 			if (!IsActive() || !IsInteractable()) return;
 			if (EventSystem.current != null && EventSystem.current.currentSelectedGameObject != gameObject && !EventSystem.current.alreadySelecting)
 				EventSystem.current.SetSelectedGameObject(gameObject);
-			m_AllowInput = true;
 		}
 
 		public virtual void OnSelect(BaseEventData eventData) { ActivateInputField(); }
 
-		// Losing the selection ends typing; the host sends onEndEdit itself.
-		public virtual void OnDeselect(BaseEventData eventData) { m_AllowInput = false; }
-
-		protected override void OnDisable()
-		{
-			m_AllowInput = false;
-			base.OnDisable();
-		}
+		// Typing is the host's, and so is onEndEdit when the selection leaves.
+		public virtual void OnDeselect(BaseEventData eventData) { }
 	}
 }
