@@ -1,8 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// Sits on the main camera. The camera moves toward objectToFollow plus objectOffset only while
-/// the target is beyond the margins, smoothed over smoothTime and kept within the bounds.
+/// Sits on the main camera. The camera settles on objectToFollow plus objectOffset, then moves
+/// toward it only while the target is beyond the margins, smoothed over smoothTime and kept
+/// within the bounds.
 /// </summary>
 public class CameraFollow : MonoBehaviour {
 
@@ -30,6 +31,15 @@ public class CameraFollow : MonoBehaviour {
 
 	private Vector3 velocity;
 
+	// Once following is turned on, or the target changes, the camera settles on the target
+	// before the margins apply, so callers waiting for it to arrive are not left short.
+	private bool settling;
+	private Transform lastTarget;
+
+	void OnEnable() {
+		settling = true;
+	}
+
 	void FixedUpdate() {
 		if(useFixedUpdate)
 			Track();
@@ -53,6 +63,11 @@ public class CameraFollow : MonoBehaviour {
 		if(objectToFollow == null)
 			return;
 
+		if(objectToFollow != lastTarget) {
+			lastTarget = objectToFollow;
+			settling = true;
+		}
+
 		Vector3 pos = transform.position;
 		Vector2 target = new Vector2(
 			objectToFollow.position.x + (facingRight ? objectOffset.x : -objectOffset.x),
@@ -60,11 +75,14 @@ public class CameraFollow : MonoBehaviour {
 
 		// Within a margin the goal is the camera's own place, so it eases to a stop there.
 		Vector3 goal = new Vector3(
-			Mathf.Abs(target.x - pos.x) > xMargin ? target.x : pos.x,
-			Mathf.Abs(target.y - pos.y) > yMargin ? target.y : pos.y,
+			settling || Mathf.Abs(target.x - pos.x) > xMargin ? target.x : pos.x,
+			settling || Mathf.Abs(target.y - pos.y) > yMargin ? target.y : pos.y,
 			pos.z);
 		goal.x = Mathf.Clamp(goal.x, minXAndY.x, maxXAndY.x);
 		goal.y = Mathf.Clamp(goal.y, minXAndY.y, maxXAndY.y);
+
+		if(Vector2.Distance(pos, goal) < 0.01f)
+			settling = false;
 
 		Vector3 next = Vector3.SmoothDamp(pos, goal, ref velocity, smoothTime);
 

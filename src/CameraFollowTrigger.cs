@@ -56,6 +56,7 @@ public class CameraFollowTrigger : BaseTrigger {
 
 			followCam.maxXAndY = newMaxXAndY;
 			followCam.minXAndY = newMinXAndY;
+			followCam.objectOffset = objectOffset;
 		}
 	}
 

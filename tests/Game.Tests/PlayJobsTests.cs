@@ -139,8 +139,10 @@ public class PlayJobsTests : GameTest
 
 		Enter(zone, avCol);
 		Assert.Equal(Vector2.one, cam.maxXAndY);
+		Assert.Equal(new Vector2(0.5f, 0.35f), cam.objectOffset); // the zone's own
 		zone.SendMessage("OnTriggerExit2D", avCol);
 		Assert.Equal(new Vector2(10, 10), cam.maxXAndY);
+		Assert.Equal(new Vector2(1, 0), cam.objectOffset);
 
 		Host.Orientation(ScreenOrientation.Portrait);
 		Host.Run(0.6f);
@@ -574,6 +576,7 @@ public class PlayJobsTests : GameTest
 		{
 			gate = Gate(0, 2, 3, 1); // two rivets, then the clipboard
 			worker = Make("Worker", root, typeof(BoxCollider2D), typeof(OtherWorker)).GetComponent<OtherWorker>();
+			worker.transform.position = new Vector3(2, 1); // off the screen's centre, where its popup goes
 			Bubble(worker.gameObject);
 			Host.Set(worker, "requireItem", 1);
 			Host.Set(worker, "timeBonus", 10);
@@ -606,6 +609,8 @@ public class PlayJobsTests : GameTest
 		Host.Frame();
 		Assert.NotEqual(0, X(lift)); // the worker's switch started it
 		Assert.Equal("+10s", hud.mainCanvas.GetComponentInChildren<Text>().text);
+		var popup = (RectTransform)hud.mainCanvas.GetComponentInChildren<FollowGameObject>().transform;
+		Assert.Equal((Vector2)Camera.main.WorldToScreenPoint(worker.transform.position) - new Vector2(Screen.width, Screen.height) * 0.5f, popup.anchoredPosition);
 
 		inv.AddRivet(2);
 		Enter(gate, avCol);

@@ -375,6 +375,7 @@ public class ScreenJobsTests : GameTest
 		var camera = Camera.main.transform;
 		Assert.True(Host.Until(() => camera.position.x > 5, 4));
 		Assert.False(Controls(game));
+		Tap("Jump"); // away from the start, the follow camera has to bring it back
 		Assert.True(Host.Until(() => Controls(game), 6));
 		Assert.True(camera.position.x < 0.1f);
 

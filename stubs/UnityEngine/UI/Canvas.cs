@@ -5,6 +5,15 @@ namespace UnityEngine
 	[RequireComponent(typeof(RectTransform))]
 	public sealed class Canvas : Behaviour
 	{
+		// A root canvas has the screen's size, kept in step as the screen changes.
+		void Awake() { Fit(); }
+		void Update() { Fit(); }
+
+		void Fit()
+		{
+			if (transform.parent == null || transform.parent.GetComponentInParent<Canvas>() == null)
+				((RectTransform)transform).sizeDelta = new Vector2(Screen.width, Screen.height);
+		}
 	}
 
 	public sealed class CanvasGroup : Behaviour
