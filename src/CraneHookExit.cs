@@ -78,9 +78,10 @@ public class CraneHookExit : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Clearing Above and Below first leaves Enter as the only set flag the animator can act on.
+	/// Clearing Exit, Above and Below first leaves Enter as the only set flag the animator can act on.
 	/// </summary>
 	public void BringInCrane(){
+		craneAnimator.SetBool("Exit",false);
 		craneAnimator.SetBool("Above",false);
 		craneAnimator.SetBool("Below",false);
 		craneAnimator.SetBool("Enter",true);

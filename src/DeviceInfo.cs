@@ -47,9 +47,11 @@ public class DeviceInfo : MonoBehaviour {
 
 	public float ScreenSize()
 	{
-		// 2048x1536 at 264 dpi gives 7.76 by 5.82 inches, a diagonal of about 9.7. A dpi of 0
-		// makes the result infinite.
+		// 2048x1536 at 264 dpi gives 7.76 by 5.82 inches, a diagonal of about 9.7. A dpi of 0 is
+		// unknown, so the size is too.
 		float dangerousDPI = Screen.dpi;
+		if (dangerousDPI == 0)
+			return 0;
 		float width = Screen.width / dangerousDPI;
 		float height = Screen.height / dangerousDPI;
 		return Mathf.Sqrt (Mathf.Pow(width, 2) + Mathf.Pow(height, 2));

@@ -16,14 +16,16 @@ public class DrawGizmo : MonoBehaviour
     void OnDrawGizmos()
     {
         Gizmos.color = gizmoColor;
+        // In edit mode Awake has not run.
+        if (collider2D == null)
+            collider2D = GetComponent<Collider2D>();
 
         // Polygon is not handled separately and falls through to the box drawing.
         switch (colliderType)
         {
             case ColliderType.Circle:
-                // DrawSphere takes a radius, so the collider's full width is used as the radius
-                // here.
-                Gizmos.DrawSphere(transform.position, collider2D.bounds.size.x);
+                // DrawSphere takes a radius, so half the collider's width is used.
+                Gizmos.DrawSphere(transform.position, collider2D.bounds.size.x * 0.5f);
                 break;
             default:
                 // The box is drawn with a fixed depth of 1 because the collider is 2D.

@@ -31,7 +31,6 @@ public class EnableOnMobile : MonoBehaviour
 
     private void Activate()
     {
-        // disable is passed as is: true leaves the object active, false deactivates it.
-        gameObject.SetActive(disable);
+        gameObject.SetActive(!disable);
     }
 }

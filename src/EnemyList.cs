@@ -18,7 +18,8 @@ public class EnemyList : MonoBehaviour
 			exitTrigger = GetComponent<ExitTrigger>();
 		}
 
-		enabled = true;
+		// Spawners add their enemies later, so an empty list waits for them.
+		enabled = enemies.Count > 0;
 	}
 
 	public void LevelReset()

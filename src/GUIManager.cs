@@ -17,14 +17,14 @@ public class GUIManager : MonoBehaviour
     {
         get
         {
-            if (object.Equals(_instance, null))
+            if (_instance == null)
             {
                 Object[] objs = FindObjectsOfType(typeof(GUIManager));
 
                 if (objs != null && objs.Length > 0)
                     _instance = objs[0] as GUIManager;
             }
-            if (object.Equals(_instance, null))
+            if (_instance == null)
             {
                 GameObject gameObj = new GameObject("GUIManager", typeof(GUIManager));
                 _instance = gameObj.GetComponent<GUIManager>();

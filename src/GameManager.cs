@@ -525,13 +525,13 @@ public class GameManager : MonoBehaviour {
 		}
 		if(level!=null){
 			cameraFollow.transform.position = new Vector3(level.initialCameraPos.x, level.initialCameraPos.y, instance.cameraFollow.transform.position.z);
+		
+			level.StopAllCoroutines();
+		
+		
+			level.BroadcastMessage("LevelReset", SendMessageOptions.DontRequireReceiver);
+			level.BroadcastMessage("AmbianceStop", SendMessageOptions.DontRequireReceiver);
 		}
-		
-		level.StopAllCoroutines();
-		
-		
-		level.BroadcastMessage("LevelReset", SendMessageOptions.DontRequireReceiver);
-		level.BroadcastMessage("AmbianceStop", SendMessageOptions.DontRequireReceiver);
 		Camera.main.SendMessage("LevelReset", SendMessageOptions.DontRequireReceiver);
 		
 		cameraFollow.objectOffset = Vector2.zero;

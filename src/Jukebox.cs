@@ -48,7 +48,7 @@ public class Jukebox : MonoBehaviour
 
     public void LoadRandomClip()
     {
-        LoadClip(true,false,new AudioClip[]{},0f);
+        LoadClip(true,false,defaultClips,0f);
     }
 
     // No clips given: the default clips, as an empty array means.
@@ -68,7 +68,7 @@ public class Jukebox : MonoBehaviour
     /// </summary>
     public void LoadClip(bool random, bool startFromBeginnig, AudioClip[] clipsToPlay, float pause)
     {
-        StopCoroutine(Intermission());
+        StopCoroutine("Intermission");
         intermission = false;
         if (fading)
         {
@@ -116,7 +116,7 @@ public class Jukebox : MonoBehaviour
 
     IEnumerator DelayedLoadClip(bool random, bool startFromBeginnig, AudioClip[] clipsToPlay, float pause)
     {
-        StopCoroutine(Intermission());
+        StopCoroutine("Intermission");
         intermission = false;
         // While this flag is set, queued fades keep waiting until the new clip has loaded.
         musicChangeQueued = true;
@@ -184,7 +184,7 @@ public class Jukebox : MonoBehaviour
 
     void OnDisable()
     {
-        StopCoroutine(Intermission());
+        StopCoroutine("Intermission");
         intermission = false;
     }
 
@@ -194,7 +194,7 @@ public class Jukebox : MonoBehaviour
         if (keepPlaying && !audioSource.isPlaying && !intermission)
         {
             intermission = true;
-            StartCoroutine(Intermission());
+            StartCoroutine("Intermission");
         }
     }
 }

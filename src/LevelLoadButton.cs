@@ -27,8 +27,7 @@ public class LevelLoadButton : MonoBehaviour, IPointerExitHandler, IPointerEnter
 	void Awake()
 	{
 		button = gameObject.GetComponent<Button>();
-		// Every button starts locked and only OnEnable unlocks it, so a level that is later locked
-		// again stays pressable until the next Awake.
+		// Every button starts locked; OnEnable sets it from the progress each time the menu opens.
 		button.interactable = false;
 
 		if (levelOutline == null)
@@ -47,9 +46,8 @@ public class LevelLoadButton : MonoBehaviour, IPointerExitHandler, IPointerEnter
 
 	void OnEnable()
 	{
-		if (world < GameManager.instance.currentUnlockedWorld ||
-		    (world == GameManager.instance.currentUnlockedWorld && level <= GameManager.instance.currentUnlockedlevel))
-			button.interactable = true;
+		button.interactable = world < GameManager.instance.currentUnlockedWorld ||
+		    (world == GameManager.instance.currentUnlockedWorld && level <= GameManager.instance.currentUnlockedlevel);
 	}
 	
 	public void OnPointerEnter(PointerEventData eventData)

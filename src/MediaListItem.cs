@@ -6,7 +6,7 @@ using UnityEngine.EventSystems;
 /// One entry in the media gallery; shows a lock icon and placeholder text until unlocked, and a
 /// star while it is new.
 /// </summary>
-public class MediaListItem : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler, ISelectHandler {
+public class MediaListItem : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler, ISelectHandler, IDeselectHandler {
 	public MediaManager.MediaType mediaType;
 	public int ID;
 	public string date;

@@ -51,13 +51,13 @@ public class MediaNotification : MonoBehaviour{
 	public void OpenMedia(){
 		listenForInput = false;
 		// Must run before ViewMedia, which opens another panel and closes this one.
-		StopCoroutine(DelayedClose());
+		StopCoroutine("DelayedClose");
 		MediaManager.instance.mediaItems[mediaID].ViewMedia(mediaID, true);
 	}
 
 	private void OnEnable(){
 		listenForInput = true;
-		StartCoroutine(DelayedClose());
+		StartCoroutine("DelayedClose");
 	}
 
 	/// <summary>
@@ -68,6 +68,6 @@ public class MediaNotification : MonoBehaviour{
 		displayedThumbnail.sprite = null;
 		displayedThumbnail.color = emptyImageColor;
 		listenForInput = false;
-		StopCoroutine(DelayedClose());
+		StopCoroutine("DelayedClose");
 	}
 }

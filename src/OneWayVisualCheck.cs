@@ -53,7 +53,8 @@ public class OneWayVisualCheck : MonoBehaviour {
 			oneWayPlatformScript.enabled = visible;
 		}
 
-		// Going off screen always leaves the edge solid, whatever makeSolidByDefault says.
-		oneWayPlatformScript.MakeSolid();
+		// As in Start, an edge left without its script takes the default state.
+		if(!oneWayPlatformScript.enabled)
+			oneWayPlatformScript.MakeSolid(makeSolidByDefault);
 	}
 }

@@ -20,7 +20,7 @@ public class RivetManager : MonoBehaviour
     {
         get
         {
-            if (object.Equals(_instance, null))
+            if (_instance == null)
             {
                 Object[] results = Object.FindObjectsOfType(typeof(RivetManager));
                 if (results != null && results.Length > 0)
@@ -29,7 +29,7 @@ public class RivetManager : MonoBehaviour
                 }
             }
 
-            if (object.Equals(_instance, null))
+            if (_instance == null)
             {
                 GameObject go = new GameObject("RivetManager", new System.Type[] { typeof(RivetManager) });
                 _instance = go.GetComponent<RivetManager>();

@@ -281,9 +281,9 @@ public class SpriteCharacter2D : MonoBehaviour
 		
 		// dropping stays true for dropTimeDuration after releasing crouch. FixedUpdate clears it
 		// once that time has passed.
-		dropping = m_Crouching;
-		if(dropping)
+		if(m_Crouching)
 		{
+			dropping = true;
             dropTimeLimit = Time.time + dropTimeDuration;
 		}
 
@@ -363,7 +363,8 @@ public class SpriteCharacter2D : MonoBehaviour
 				{
 					// start the wall bounce when jumping off a wall
 					wallBounceTimeLimit = Time.time + wallBounceDuration;
-					jumpedFromHang = true;
+					// Only a jump from a hang still in progress waits for that hang's end to clear it.
+					jumpedFromHang = m_WallHang;
 				}
 
 				// Add a vertical force to the player.

@@ -47,8 +47,8 @@ public class UIMenuButton : MonoBehaviour, ISelectHandler
                 continue;
             }
 
-            // Follows the chain in the same direction until an active selectable is reached.
-            while(!s.gameObject.activeInHierarchy)
+            // Follows the chain in the same direction until an active selectable, or the chain's end, is reached.
+            while(s != null && !s.gameObject.activeInHierarchy)
             {
                 switch(i)
                 {

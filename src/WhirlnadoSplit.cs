@@ -91,7 +91,7 @@ public class WhirlnadoSplit : EnemyBehaviour {
         // Check for collision for anything below the swirl within the radius
         // Offset is taken into account and "Vector Calculation" for "2D Offsetting"
         // Because Physics2D does not support offsetting directly, we just calculate the projected center point instead (transform.position should be referred to the center point)
-        if (Physics2D.OverlapCircle(new Vector2(transform.position.x - circleCollider.offset.x, transform.position.y - circleCollider.offset.y), circleCollider.radius * circleCoreRatio, layerMask.value) != null) {
+        if (Physics2D.OverlapCircle(transform.TransformPoint(circleCollider.offset), circleCollider.radius * circleCoreRatio, layerMask.value) != null) {
             
             // Check if its enabled
             if (!spriteShake.enabled) {
@@ -210,7 +210,7 @@ public class WhirlnadoSplit : EnemyBehaviour {
         if (removeGirdersOnDestroy) {
             
             // Overlap Circle for everything in this area and record them in the collider array
-            Collider2D[] colliders = Physics2D.OverlapCircleAll(new Vector2(transform.position.x - circleCollider.offset.x, transform.position.y - circleCollider.offset.y), circleCollider.radius * removeCircleModifier, layerMask);
+            Collider2D[] colliders = Physics2D.OverlapCircleAll(transform.TransformPoint(circleCollider.offset), circleCollider.radius * removeCircleModifier, layerMask);
 
             // Iterate through the list
             foreach (Collider2D collider in colliders) {

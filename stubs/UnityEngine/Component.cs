@@ -64,6 +64,18 @@ namespace UnityEngine
 			co.Step();
 			return co;
 		}
+		// By name: the method is called and its coroutine keeps the name, so StopCoroutine(name) finds it.
+		public Coroutine StartCoroutine(string methodName)
+		{
+			var method = GetType().GetMethod(methodName, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
+			var co = StartCoroutine((IEnumerator)method.Invoke(this, null));
+			co.methodName = methodName;
+			return co;
+		}
+		public void StopCoroutine(string methodName)
+		{
+			foreach (var co in Engine.coroutines.Where(c => c.owner == this && c.methodName == methodName)) co.done = true;
+		}
 		public void StopCoroutine(IEnumerator routine)
 		{
 			foreach (var co in Engine.coroutines.Where(c => c.owner == this && c.root == routine)) co.done = true;
@@ -90,6 +102,7 @@ namespace UnityEngine
 	{
 		internal readonly MonoBehaviour owner;
 		internal readonly IEnumerator root;
+		internal string methodName;
 		internal bool done;
 		readonly System.Collections.Generic.Stack<IEnumerator> stack = new System.Collections.Generic.Stack<IEnumerator>();
 		internal object waitOn;

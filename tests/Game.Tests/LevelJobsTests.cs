@@ -403,12 +403,13 @@ public class LevelJobsTests : GameTest
 	{
 		TouchscreenControls touch = null;
 		Animator pausePanel = null;
-		GameObject girder = null;
+		GameObject girder = null, mobileOnly = null;
 		Play(0, new[] { 1 }, () =>
 		{
 			var ui = hud.transform.parent;
 			Wire(Make<GameOptions>("Options")).languageNames = new[] { "English" };
 			touch = Make<TouchscreenControls>("Touch", ui);
+			mobileOnly = Make<EnableOnMobile>("Hint", ui).gameObject;
 			Fill(touch, "touchPadGraphic", Pad("Pad", ui), "jumpCrouchGraphic", Pad("Swipe", ui), "buildRemoveGraphic", Make("Marker", Make("Build", ui, typeof(RectTransform), typeof(Animator)).transform, typeof(Image), typeof(BuildRemoveGraphic)).GetComponent<BuildRemoveGraphic>());
 			var pause = Wire(Make<PauseGame>("PauseGame", ui));
 			Host.Set(pause, "pausePanel", pausePanel = Panel("PausePanel", ui));
@@ -423,6 +424,7 @@ public class LevelJobsTests : GameTest
 			Host.Set(avatar.GetComponent<BuildPlatform>(), "girderPrefab", girder = Make("Girder", null, typeof(EdgeCollider2D), typeof(OneWayPlatform)));
 			girder.transform.position = new Vector3(50, 50, 0);
 		});
+		Assert.True(mobileOnly.activeSelf);
 		var body = avatar.GetComponent<Rigidbody2D>();
 		var inventory = avatar.GetComponent<Inventory>();
 		inventory.AddRivet(2);
@@ -517,6 +519,7 @@ public class LevelJobsTests : GameTest
 			cursor = Make<UnityEngine.UI.Extensions.VRCursor>("Cursor");
 			cursor.xSens = cursor.ySens = 0.01f;
 			probe = Make("Probe", null, typeof(Collider), typeof(Probe)).GetComponent<Probe>();
+			boxes[0].SendMessage("OnDrawGizmos"); // the editor draws before Awake
 		});
 		Host.Key(KeyCode.F3, true);
 		Host.Key(KeyCode.F8, true);
@@ -527,13 +530,18 @@ public class LevelJobsTests : GameTest
 		Assert.False(shake.enabled);
 		Assert.True(off.enabled);
 		Assert.True(demo.activeSelf && gui.demoPanel.GetBool("Open"));
+		Assert.Same(gui, GUIManager.instance);
+		var next = Wire(Make<GUIManager>("GUI")); // the next scene's
+		UnityEngine.Object.Destroy(gui.gameObject);
+		Host.Frame();
+		Assert.Same(next, GUIManager.instance);
 		Assert.Equal(Color.clear, tints[0].color);
 		Host.Platform(RuntimePlatform.WebGLPlayer);
 		tints[1].gameObject.SetActive(true);
 		Assert.Equal(Color.red, tints[1].color);
 
 		foreach (var b in boxes) b.SendMessage("OnDrawGizmos");
-		Assert.Equal(new[] { "Cube (1.0, 1.0, 1.0)", "Sphere (2.0, 0.0, 0.0)" }, Gizmos.drawn.Select(d => d.kind + " " + d.size));
+		Assert.Equal(new[] { "Cube (1.0, 1.0, 1.0)", "Cube (1.0, 1.0, 1.0)", "Sphere (1.0, 0.0, 0.0)" }, Gizmos.drawn.Select(d => d.kind + " " + d.size));
 
 		Assert.Equal(new Vector3(1, 2, 0), cursor.transform.position);
 		Assert.Equal(new Vector3(1, 2, 0), UnityEngine.UI.Extensions.VRInputModule.cursorPosition);

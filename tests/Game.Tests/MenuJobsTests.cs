@@ -193,7 +193,7 @@ public class MenuJobsTests : GameTest
 			var hidden = Btn("Hidden", options);
 			hidden.gameObject.SetActive(false);
 			toControls = Btn("Controls", options);
-			ok.navigation = new Navigation { selectOnDown = hidden };
+			ok.navigation = new Navigation { selectOnDown = hidden, selectOnUp = hidden }; // hidden leads nowhere up
 			hidden.navigation = new Navigation { selectOnDown = toControls };
 			Host.Set(Btn("Back", options, typeof(BackButton)).GetComponent<BackButton>(), "panelToBackTo", main);
 			controls = Panel("Controls");
@@ -213,6 +213,7 @@ public class MenuJobsTests : GameTest
 		Assert.True(options.GetBool("Open"));
 		Assert.Same(ok.gameObject, Selected);
 		Assert.Same(toControls, ok.navigation.selectOnDown);
+		Assert.Null(ok.navigation.selectOnUp);
 
 		Press(toControls);
 		Assert.False(options.gameObject.activeSelf);

@@ -290,6 +290,14 @@ public class PlayJobsTests : GameTest
 		Host.Axis("Vertical", -1);
 		Host.Frame();
 		Assert.True(edge.isTrigger); // dropping through
+		Host.Axis("Vertical", 0);
+		Host.Frame();
+		Assert.True(ch.dropping); // for a moment after crouch is released
+		Host.Run(0.3f);
+		Assert.False(ch.dropping);
+		Host.Set(ledgeLook.GetComponent<OneWayVisualCheck>(), "makeSolidByDefault", false);
+		Host.Visible(ledgeLook, false);
+		Assert.True(edge.isTrigger);
 
 		av.transform.position = Vector3.zero;
 		body.velocity = Vector2.zero;
@@ -349,9 +357,15 @@ public class PlayJobsTests : GameTest
 		Assert.Equal(new[] { 0, 3, 9 }, Drawn());
 		Assert.Equal("Pie", pie.name);
 
+		Object.Destroy(RivetManager.instance.gameObject); // a scene loaded anew brings its own manager
+		Host.Frame();
+		var rivets = Make<RivetManager>("RivetManager");
+		rivets.rivetHeaters = new List<SpewRivets>();
+		level.maxFreeRivets = 3;
 		gm.Restart();
 		Host.Frame();
 		Assert.All(items, i => Assert.True(i.spriteRenderer.enabled && i.GetComponent<Collider2D>().enabled));
+		Assert.Equal(3, rivets.maxFreeRivets);
 		Assert.Empty(Drawn());
 		Assert.Equal(0, inv.rivets + inv.blueprints + inv.miscItems.Count);
 		Assert.False(inv.hardhat);
@@ -454,8 +468,9 @@ public class PlayJobsTests : GameTest
 			whirl.GetComponent<Hazard>().pointValue = 10;
 			var split = whirl.GetComponent<WhirlnadoSplit>();
 			Fill(split, "layerMask", (LayerMask)(1 << Solid), "shakeIncreaseRate", 100f, "removeGirdersOnDestroy", true, "rivetPrefab", Item<RivetCollectible>(prefabs).gameObject);
+			whirl.GetComponent<CircleCollider2D>().offset = new Vector2(0, 0.5f); // the probe goes round the collider's centre
 			whirls = Spawner(whirl, 0, 1);
-			whirls.transform.position = new Vector3(20, 0);
+			whirls.transform.position = new Vector3(20, -0.5f);
 			Host.Set(whirls, "enemySize", 2);
 			list = Make("List", root, typeof(BoxCollider2D), typeof(ExitTrigger), typeof(EnemyList)).GetComponent<EnemyList>();
 			list.enemies = new List<EnemyBehaviour>();
@@ -465,6 +480,7 @@ public class PlayJobsTests : GameTest
 			built.built = true;
 			built.gameObject.layer = Solid;
 		});
+		Assert.True(ctl.enabled); // no enemy yet: the list waits for its spawners
 		level.BroadcastMessage("ActivateSpawners");
 		Host.Run(3);
 		var crab = crabs.GetComponentsInChildren<EnemyMove>();

@@ -312,6 +312,7 @@ public class ScreenJobsTests : GameTest
 	[Fact]
 	public void Job14_Pause()
 	{
+		Level<GameLevel>("World1Level0", (l, sight) => { });
 		var game = Boot(1, 1);
 		Tap("Jump");
 		Assert.True(Host.Until(() => Controls(game), 5));
@@ -340,6 +341,11 @@ public class ScreenJobsTests : GameTest
 		Assert.Same(menus.mainMenu, menus.CurrentPanel);
 		Host.Frame();
 		Assert.True(game.avatar == null && Time.timeScale == 1);
+
+		menus.CloseCurrent();
+		game.PlayTutorial();
+		game.QuitToMainMenu(); // while its scene still loads
+		Assert.Same(menus.mainMenu, menus.CurrentPanel);
 	}
 
 	[Fact]
