@@ -47,7 +47,7 @@ public class AvatarHealth : MonoBehaviour {
 			return;
 		}
 
-		placeholder = Instantiate(avatarPlaceholder, transform.position, transform.rotation) as GameObject;
+		placeholder = Instantiate(avatarPlaceholder, transform.position, transform.rotation);
 		placeholder.tag = "AvatarPlaceholder";
 		// GameManager.SpawnAvatar brings the same avatar back.
 		gameObject.SetActive(false);

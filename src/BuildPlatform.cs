@@ -46,7 +46,7 @@ public class BuildPlatform : MonoBehaviour {
 			if(platform != null || inventory.GiveRivets(1) == 0)
 				return;
 
-			GameObject girder = Instantiate(girderPrefab, buildPoint.position, Quaternion.identity) as GameObject;
+			GameObject girder = Instantiate(girderPrefab, buildPoint.position, Quaternion.identity);
 			girder.GetComponent<OneWayPlatform>().built = true;
 			// Under the level root the level's LevelReset reaches it, and a built girder is
 			// destroyed then.

@@ -30,18 +30,18 @@ public class CameraEdgeWall : MonoBehaviour
     {
         // World corners of the camera view are used to stretch each wall along the full edge it
         // covers.
-        Vector2 topLeft = (Vector2)Camera.main.ViewportToWorldPoint(new Vector2(0, 1));
+        Vector2 topLeft = Camera.main.ViewportToWorldPoint(new Vector2(0, 1));
 
         if (wallPosition == WallPosition.Left || wallPosition == WallPosition.Right)
         {
-            Vector2 bottomLeft = (Vector2)Camera.main.ViewportToWorldPoint(new Vector2(0, 0));
+            Vector2 bottomLeft = Camera.main.ViewportToWorldPoint(new Vector2(0, 0));
             // Side walls take the view height and keep their width; top and bottom walls take the
             // view width and keep their height.
             boxCollider.size = new Vector2(boxCollider.size.x, Mathf.Abs(topLeft.y - bottomLeft.y));
         }
         else
         {
-            Vector2 topRight = (Vector2)Camera.main.ViewportToWorldPoint(new Vector2(1, 1));
+            Vector2 topRight = Camera.main.ViewportToWorldPoint(new Vector2(1, 1));
             boxCollider.size = new Vector2(Mathf.Abs(topLeft.x - topRight.x), boxCollider.size.y);
         }
     }
@@ -61,24 +61,24 @@ public class CameraEdgeWall : MonoBehaviour
         switch (wallPosition)
         {
             case WallPosition.Bottom:
-                wallPos = (Vector2)Camera.main.ViewportToWorldPoint(new Vector2(0.5f, 0));
+                wallPos = Camera.main.ViewportToWorldPoint(new Vector2(0.5f, 0));
                 float xOffset = 0;
                 // The wall is shifted outward by half its thickness, so its inner face sits on the
                 // camera edge.
                 venterPos = new Vector2(xOffset, -boxCollider.size.y * 0.5f);
                 break;
             case WallPosition.Right:
-                wallPos = (Vector2)Camera.main.ViewportToWorldPoint(new Vector2(1, 0.5f));
+                wallPos = Camera.main.ViewportToWorldPoint(new Vector2(1, 0.5f));
                 venterPos = new Vector2(boxCollider.size.x * 0.5f, 0);
                 break;
             case WallPosition.Top:
-                wallPos = (Vector2)Camera.main.ViewportToWorldPoint(new Vector2(0.5f, 1));
+                wallPos = Camera.main.ViewportToWorldPoint(new Vector2(0.5f, 1));
                 float yOffset = 0;
                 venterPos = new Vector2(yOffset, boxCollider.size.y * 0.5f);
                 break;
             case WallPosition.Left:
             default:
-                wallPos = (Vector2)Camera.main.ViewportToWorldPoint(new Vector2(0, 0.5f));
+                wallPos = Camera.main.ViewportToWorldPoint(new Vector2(0, 0.5f));
                 venterPos = new Vector2(-boxCollider.size.x * 0.5f, 0);
                 break;
         }

@@ -30,7 +30,7 @@ public class EnemyBehaviour : MonoBehaviour
 	public virtual void SetSize( int size )
 	{
 		enemySize = size;
-		transform.localScale = originalScale * ( float ) enemySize;
+		transform.localScale = originalScale * enemySize;
 	}
 
 	public virtual void Update()

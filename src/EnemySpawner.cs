@@ -60,7 +60,7 @@ public class EnemySpawner : MonoBehaviour
 	public void Spawn()
 	{
 		// A numberToSpawn of 0 means spawn without limit, and nothing is counted.
-		GameObject spawnedEnemy = Instantiate(enemyPrefab, transform.position, Quaternion.identity) as GameObject;
+		GameObject spawnedEnemy = Instantiate(enemyPrefab, transform.position, Quaternion.identity);
 		if(numberToSpawn > 0)
 		{
 			numberSpawned++;

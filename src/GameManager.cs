@@ -19,7 +19,7 @@ public class GameManager : MonoBehaviour {
 			// If no GameManager exists in any loaded scene, a new object with this component is
 			// created, so callers never get null.
 			if (Equals(_instance, null)){
-				var gameObject =  new GameObject("GameManager", new System.Type[] {typeof (GameManager)});
+				var gameObject =  new GameObject("GameManager", typeof(GameManager));
                 _instance = gameObject.GetComponent<GameManager>();
 			}
 			return _instance;
@@ -433,7 +433,7 @@ public class GameManager : MonoBehaviour {
 		if(avatar==null){
 			// The first spawn instantiates the prefab; later spawns reuse the avatar and undo the
 			// crane exit's detached, kinematic and collider-disabled state.
-			avatar = Instantiate(avatarPrefab, lastCheckpoint.position, Quaternion.identity) as GameObject;
+			avatar = Instantiate(avatarPrefab, lastCheckpoint.position, Quaternion.identity);
 			avatar.GetComponent<Inventory>().RedrawInventory();
 			
 		}else{

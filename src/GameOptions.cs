@@ -58,7 +58,7 @@ public class GameOptions : MonoBehaviour
             // no mixLevels.
             if (object.Equals(_instance, null))
             {
-                GameObject go = new GameObject("GameOptions", new System.Type[] {typeof(GameOptions) });
+                GameObject go = new GameObject("GameOptions", typeof(GameOptions));
                 _instance = go.GetComponent<GameOptions>();
             }
 

@@ -76,7 +76,7 @@ public class Gatekeeper : MonoBehaviour {
 
         // Create the gate exit hook if not done so already.
         if (useCraneHookExit && craneHookExit == null) {
-            GameObject cloneObject = Instantiate(craneHookPrefab, transform.position, Quaternion.identity) as GameObject;
+            GameObject cloneObject = Instantiate(craneHookPrefab, transform.position, Quaternion.identity);
             cloneObject.transform.parent = transform.parent;
             craneHookExit = cloneObject.GetComponentInChildren<CraneHookExit>();
         }

@@ -269,7 +269,7 @@ public class HUDManager : MonoBehaviour
         {
             // The Z value of the spawn position is dropped. The prefab needs a FollowGameObject
             // and a Text child.
-            GameObject newTimeBonusFeedback = Instantiate(timeBonusFeedback, new Vector3(spawner.position.x, spawner.position.y, 0), Quaternion.identity) as GameObject;
+            GameObject newTimeBonusFeedback = Instantiate(timeBonusFeedback, new Vector3(spawner.position.x, spawner.position.y, 0), Quaternion.identity);
             newTimeBonusFeedback.transform.SetParent(mainCanvas.transform, false);
             newTimeBonusFeedback.GetComponent<FollowGameObject>().transformToFollow = spawner;
             Text bonusText = newTimeBonusFeedback.GetComponentInChildren<Text>();

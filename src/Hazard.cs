@@ -34,7 +34,7 @@ public class Hazard : MonoBehaviour
         {
             // enemyPlaceholder must have an AudioSource, because Play is called on it without a
             // null check.
-            GameObject enemyAftermath = Instantiate(enemyPlaceholder, transform.position, Quaternion.identity) as GameObject;
+            GameObject enemyAftermath = Instantiate(enemyPlaceholder, transform.position, Quaternion.identity);
             AudioSource aftermathAudio = enemyAftermath.GetComponent<AudioSource>();
             aftermathAudio.Play();
             playerRB.AddForce(new Vector3(0, headBounceForce, 0));

@@ -43,7 +43,7 @@ public class MediaManager : MonoBehaviour {
 			
 			if(Equals(_instance, null)) {
 				
-				GameObject go = new GameObject("MediaManager", new System.Type[]{typeof(MediaManager)});
+				GameObject go = new GameObject("MediaManager", typeof(MediaManager));
 				_instance = go.GetComponent<MediaManager>();
 			}
 			

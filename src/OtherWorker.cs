@@ -85,7 +85,7 @@ public class OtherWorker : MonoBehaviour {
 
                 // The time bonus is paid once per run. LevelReset clears the flag.
                 if (timeBonus > 0 && !timeBonusGiven) {
-                    HUDManager.instance.SpawnTimeBonus(transform, Mathf.RoundToInt(timeBonus));
+                    HUDManager.instance.SpawnTimeBonus(transform, timeBonus);
                     HUDManager.instance.countdownTimer.AddTime(timeBonus);
                     timeBonusGiven = true;
                 }

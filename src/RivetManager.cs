@@ -31,7 +31,7 @@ public class RivetManager : MonoBehaviour
 
             if (_instance == null)
             {
-                GameObject go = new GameObject("RivetManager", new System.Type[] { typeof(RivetManager) });
+                GameObject go = new GameObject("RivetManager", typeof(RivetManager));
                 _instance = go.GetComponent<RivetManager>();
             }
 

@@ -63,7 +63,7 @@ public class SpewRivets : MonoBehaviour
     void InstantiateRivet()
     {
         // Spawns just above the centre, at 0.6 of the spawner's world height.
-        GameObject fallingRivet = Instantiate(rivetPrefab, new Vector3(transform.position.x, transform.position.y + transform.lossyScale.y * 0.6f, transform.position.z), Quaternion.identity) as GameObject;
+        GameObject fallingRivet = Instantiate(rivetPrefab, new Vector3(transform.position.x, transform.position.y + transform.lossyScale.y * 0.6f, transform.position.z), Quaternion.identity);
         Hazard fallingRivetHazard = fallingRivet.AddComponent<Hazard>();
         HotRivet fallingRivetColor = fallingRivet.AddComponent<HotRivet>();
         Rigidbody2D fallingRivetRB = fallingRivet.AddComponent<Rigidbody2D>();

@@ -139,10 +139,10 @@ public class WhirlnadoSplit : EnemyBehaviour {
 		// Create two child instances of lower level than the current one for splitting
 		for (int i = 0; i < 2; i++) {
 		    // Spawn Point (Center -> Surrounding)
-		    Vector3 spawnPoint = (Vector3)(Random.insideUnitCircle * circleCollider.radius * spawnCircleModifier);
+		    Vector3 spawnPoint = Random.insideUnitCircle * circleCollider.radius * spawnCircleModifier;
 
 		    // Instantiate an instance of this prefab for this swirl
-		    GameObject cloneObject = Instantiate(enemyPrefab, transform.position + spawnPoint, Quaternion.identity) as GameObject;
+		    GameObject cloneObject = Instantiate(enemyPrefab, transform.position + spawnPoint, Quaternion.identity);
 		    cloneObject.transform.parent = transform.parent; // Parenting
             
 		    // Set Enemy Settings
@@ -249,10 +249,10 @@ public class WhirlnadoSplit : EnemyBehaviour {
                         }
                         for (int j = 0; j < i; j++) {
                             // Spawn Point (Center -> Surrounding)
-                            Vector3 spawnPoint = (Vector3)(Random.insideUnitCircle * circleCollider.radius * spawnCircleModifier * .5f);
+                            Vector3 spawnPoint = Random.insideUnitCircle * circleCollider.radius * spawnCircleModifier * .5f;
                             
                             // Instantiate an instance of this prefab for this swirl
-                            GameObject cloneObject = Instantiate(rivetPrefab, transform.position + spawnPoint, Quaternion.identity) as GameObject;
+                            GameObject cloneObject = Instantiate(rivetPrefab, transform.position + spawnPoint, Quaternion.identity);
                             // Rivets go under the level root and are flagged to be removed when
                             // the level resets.
                             cloneObject.transform.parent = GameManager.instance.level.levelRoot.transform; // Parenting
