@@ -62,10 +62,9 @@ public class CameraEdgeWall : MonoBehaviour
         {
             case WallPosition.Bottom:
                 wallPos = Camera.main.ViewportToWorldPoint(new Vector2(0.5f, 0));
-                float xOffset = 0;
                 // The wall is shifted outward by half its thickness, so its inner face sits on the
                 // camera edge.
-                venterPos = new Vector2(xOffset, -boxCollider.size.y * 0.5f);
+                venterPos = new Vector2(0, -boxCollider.size.y * 0.5f);
                 break;
             case WallPosition.Right:
                 wallPos = Camera.main.ViewportToWorldPoint(new Vector2(1, 0.5f));
@@ -73,8 +72,7 @@ public class CameraEdgeWall : MonoBehaviour
                 break;
             case WallPosition.Top:
                 wallPos = Camera.main.ViewportToWorldPoint(new Vector2(0.5f, 1));
-                float yOffset = 0;
-                venterPos = new Vector2(yOffset, boxCollider.size.y * 0.5f);
+                venterPos = new Vector2(0, boxCollider.size.y * 0.5f);
                 break;
             case WallPosition.Left:
             default:
@@ -89,6 +87,6 @@ public class CameraEdgeWall : MonoBehaviour
             (xLimits == true) ? Mathf.Clamp(wallPos.x, minimumPos.x, maximumPos.x) : wallPos.x,
             (yLimits == true) ? Mathf.Clamp(wallPos.y, minimumPos.y, maximumPos.y) : wallPos.y
             );
-        transform.position = new Vector2(wallPos.x, wallPos.y);
+        transform.position = wallPos;
     }
 }

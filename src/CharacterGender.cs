@@ -1,5 +1,3 @@
-#pragma warning disable 0219
-
 using UnityEngine;
 
 public class CharacterGender : MonoBehaviour {

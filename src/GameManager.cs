@@ -237,8 +237,7 @@ public class GameManager : MonoBehaviour {
 		// A background from another world is destroyed so that the null check below loads the new
 		// one.
 		if((background!=null)&&(targetWorld!=worldIndex)){
-			GameObject go = background.gameObject;
-			Destroy(go);
+			Destroy(background.gameObject);
 			background = null;
 		}
 		
@@ -320,8 +319,7 @@ public class GameManager : MonoBehaviour {
 			}
 			// A world change needs a new background, so the current one is dropped before
 			// PlayLevel.
-			GameObject go = background.gameObject;
-			Destroy(go);
+			Destroy(background.gameObject);
 			background = null;
 			newLevel = 1;
 		}

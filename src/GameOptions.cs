@@ -29,7 +29,7 @@ public class GameOptions : MonoBehaviour
         get { return (femaleAvatar == true) ? 1 : 0; }
         // The raw value is saved rather than 0 or 1, so a value of 5 is written as 5; LoadPrefs
         // only treats an exact 1 as female, so it would load back as male.
-        set { femaleAvatar = value > 0 ? true : false; PlayerPrefs.SetInt("femaleAvatar", value); }
+        set { femaleAvatar = value > 0; PlayerPrefs.SetInt("femaleAvatar", value); }
     }
     #endregion
 
@@ -168,7 +168,7 @@ public class GameOptions : MonoBehaviour
         musicVolume = PlayerPrefs.GetFloat("musicVolume", 0.7f);
         sfxVolume = PlayerPrefs.GetFloat("sfxVolume", 0.7f);
         languageIndex = PlayerPrefs.GetInt("languageIndex", 0);
-        femaleAvatar = (PlayerPrefs.GetInt("femaleAvatar", 0) == 1) ? true : false;
+        femaleAvatar = PlayerPrefs.GetInt("femaleAvatar", 0) == 1;
         portraitMode = PlayerPrefs.GetInt("portraitMode", 0);
     }
 

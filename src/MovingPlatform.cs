@@ -197,7 +197,7 @@ public class MovingPlatform : MonoBehaviour {
 			animator.speed = speed;
 		}else{
 			// A speed of zero or less stops the platform and its sound.
-			moving = speed > 0 ? true : false;
+			moving = speed > 0;
 			currentSpeed = speed;
 
 			// ditch here if we don't have an audio source attached to the platform

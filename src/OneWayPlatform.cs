@@ -38,7 +38,7 @@ public class OneWayPlatform : MonoBehaviour {
 		
 		// With the default -0.05 and the edge at y 2.0, an avatar at 1.94 passes through and one
 		// at 1.96 stands on it.
-		edge.isTrigger = avatar.transform.position.y <= edge.transform.position.y + clearOffset || avatar.dropping ? true : false;
+		edge.isTrigger = avatar.transform.position.y <= edge.transform.position.y + clearOffset || avatar.dropping;
 	}
 	
 	public void MakeSolid()

@@ -41,7 +41,7 @@ namespace UnityEngine
 			{
 				if (destroyed || !active) return false;
 				var parent = transform.parent;
-				return parent == null ? true : parent.gameObject.activeInHierarchy;
+				return parent == null || parent.gameObject.activeInHierarchy;
 			}
 		}
 
