@@ -67,28 +67,28 @@ public class BirdSwoop : EnemyBehaviour
 		if( Time.time < nextCheck )
 			return;
 
-        bool hit = false;
+        bool swoop = false;
 
 		if( swoopType == SwoopType.Random )
 		{
-			hit = Random.value < randomCheckValue;
+			swoop = Random.value < randomCheckValue;
 		}
 		else if( swoopType == SwoopType.Proximity )
 		{
-			RaycastHit2D ray = Physics2D.CircleCast( transform.position, detectionDistance, Vector2.zero, 0f, playerLayer );
-			if( ray.collider != null )
+			RaycastHit2D playerHit = Physics2D.CircleCast( transform.position, detectionDistance, Vector2.zero, 0f, playerLayer );
+			if( playerHit.collider != null )
 			{
                 // The swoop fires only at a player below the bird and on the side that its scale
                 // sign faces.
-                hit = ( ray.transform.position.y < transform.position.y ) && ( ( transform.localScale.x > 0 && ray.transform.position.x < transform.position.x ) || ( transform.localScale.x < 0 && ray.transform.position.x > transform.position.x ) );
+                swoop = ( playerHit.transform.position.y < transform.position.y ) && ( ( transform.localScale.x > 0 && playerHit.transform.position.x < transform.position.x ) || ( transform.localScale.x < 0 && playerHit.transform.position.x > transform.position.x ) );
 			}
 		}
         else
         {
-            hit = true;
+            swoop = true;
         }
 
-        if (hit)
+        if (swoop)
         {
             birdAnimator.SetTrigger("Swoop");
             // The next check waits for the current animation's length as well, so swoops do not

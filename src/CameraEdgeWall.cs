@@ -57,30 +57,30 @@ public class CameraEdgeWall : MonoBehaviour
         }
 
         Vector2 wallPos = new Vector2(0,0);
-        Vector2 venterPos = new Vector2(0, 0);
+        Vector2 centerOffset = new Vector2(0, 0);
         switch (wallPosition)
         {
             case WallPosition.Bottom:
                 wallPos = Camera.main.ViewportToWorldPoint(new Vector2(0.5f, 0));
                 // The wall is shifted outward by half its thickness, so its inner face sits on the
                 // camera edge.
-                venterPos = new Vector2(0, -boxCollider.size.y * 0.5f);
+                centerOffset = new Vector2(0, -boxCollider.size.y * 0.5f);
                 break;
             case WallPosition.Right:
                 wallPos = Camera.main.ViewportToWorldPoint(new Vector2(1, 0.5f));
-                venterPos = new Vector2(boxCollider.size.x * 0.5f, 0);
+                centerOffset = new Vector2(boxCollider.size.x * 0.5f, 0);
                 break;
             case WallPosition.Top:
                 wallPos = Camera.main.ViewportToWorldPoint(new Vector2(0.5f, 1));
-                venterPos = new Vector2(0, boxCollider.size.y * 0.5f);
+                centerOffset = new Vector2(0, boxCollider.size.y * 0.5f);
                 break;
             case WallPosition.Left:
             default:
                 wallPos = Camera.main.ViewportToWorldPoint(new Vector2(0, 0.5f));
-                venterPos = new Vector2(-boxCollider.size.x * 0.5f, 0);
+                centerOffset = new Vector2(-boxCollider.size.x * 0.5f, 0);
                 break;
         }
-        wallPos += venterPos;
+        wallPos += centerOffset;
         // Clamping along each axis keeps the wall inside minimumPos and maximumPos when the
         // matching limit is on; the minimum should not be larger than the maximum.
         wallPos = new Vector2(

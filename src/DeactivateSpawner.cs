@@ -19,8 +19,8 @@ public class DeactivateSpawner : BaseTrigger {
 		base.OnTriggerEnter2D (other);
 		
 		// Every listed spawner is turned off, so the list must hold no null entries.
-		foreach(EnemySpawner spawn in spawners) {
-			spawn.TurnOff();
+		foreach(EnemySpawner spawner in spawners) {
+			spawner.TurnOff();
 		}
 	}
 }

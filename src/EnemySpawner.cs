@@ -43,8 +43,8 @@ public class EnemySpawner : MonoBehaviour
 		}
 		if(triggerBox != null)
 		{
-            TriggerSpawner ts = triggerBox.GetComponent<TriggerSpawner>();
-            ts.spawners.Add(this);
+            TriggerSpawner triggerSpawner = triggerBox.GetComponent<TriggerSpawner>();
+            triggerSpawner.spawners.Add(this);
         }
 	}
 

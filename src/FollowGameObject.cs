@@ -32,11 +32,11 @@ public class FollowGameObject : MonoBehaviour
         if (transformToFollow == null)
             return;
 
-        Vector2 viewportPosition = Camera.main.WorldToScreenPoint(transformToFollow.position + new Vector3(offset.x, offset.y, 0));
+        Vector2 screenPosition = Camera.main.WorldToScreenPoint(transformToFollow.position + new Vector3(offset.x, offset.y, 0));
         // anchoredPosition is measured from the canvas center. For example, 1080 px on a 1080-high
         // screen with a 540-unit canvas gives 540 - 270 = 270.
         thisRect.anchoredPosition = new Vector2(
-        viewportPosition.x * canvasScale - canvasRect.sizeDelta.x * 0.5f,
-        viewportPosition.y * canvasScale - canvasRect.sizeDelta.y * 0.5f);
+        screenPosition.x * canvasScale - canvasRect.sizeDelta.x * 0.5f,
+        screenPosition.y * canvasScale - canvasRect.sizeDelta.y * 0.5f);
     }
 }

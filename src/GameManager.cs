@@ -454,8 +454,8 @@ public class GameManager : MonoBehaviour {
 				animator.SetBool("CraneExit",false);
 			}
 			
-			SpriteCharacter2D charRenderer = avatar.GetComponent<SpriteCharacter2D>();
-			charRenderer.Unstick();
+			SpriteCharacter2D spriteCharacter = avatar.GetComponent<SpriteCharacter2D>();
+			spriteCharacter.Unstick();
 		}
 		
 		level.AvatarRespawn();

@@ -10,7 +10,7 @@ public class InputSourceDetection : MonoBehaviour
 
     void Update()
     {
-        bool buttonPress = false;
+        bool sourceChanged = false;
         bool keyboardCheck = Mathf.Abs(CrossPlatformInputManager.GetAxisRaw("VertKeyboard")) > minSensitivity
                         || Mathf.Abs(CrossPlatformInputManager.GetAxisRaw("HorizKeyboard")) > minSensitivity
                         || Mathf.Abs(CrossPlatformInputManager.GetAxisRaw("ButtonKeyboard")) > minSensitivity;
@@ -23,16 +23,16 @@ public class InputSourceDetection : MonoBehaviour
         {
             usingKeyboard = false;
             usingJoystick = true;
-            buttonPress = true;
+            sourceChanged = true;
         }
         else if (!usingKeyboard && keyboardCheck)
         {
             usingJoystick = false;
             usingKeyboard = true;
-            buttonPress = true;
+            sourceChanged = true;
         }
 
-        if (buttonPress)
+        if (sourceChanged)
         {
             // Requires PanelManager.instance to exist before any input arrives.
             PanelManager.instance.SelectHintBox(usingJoystick);

@@ -222,10 +222,10 @@ public class Inventory : MonoBehaviour {
 	public bool GiveClipboard()
 	{
 		// Returns whether a clipboard was held, and always clears it.
-		bool giveMe = clipboard;
+		bool hadClipboard = clipboard;
 		clipboard = false;
 		RedrawInventory();
-		return giveMe;
+		return hadClipboard;
 	}
 
 	/// <summary>

@@ -52,27 +52,27 @@ public class Jukebox : MonoBehaviour
     }
 
     // No clips given: the default clips, as an empty array means.
-    public void LoadClip(bool random, bool startFromBeginnig)
+    public void LoadClip(bool random, bool startFromBeginning)
     {
-        LoadClip(random,startFromBeginnig,new AudioClip[]{});
+        LoadClip(random,startFromBeginning,new AudioClip[]{});
     }
 
-    public void LoadClip(bool random, bool startFromBeginnig, AudioClip[] clipsToPlay)
+    public void LoadClip(bool random, bool startFromBeginning, AudioClip[] clipsToPlay)
     {
-        LoadClip(random,startFromBeginnig,clipsToPlay,pauseBetweenClips);
+        LoadClip(random,startFromBeginning,clipsToPlay,pauseBetweenClips);
     }
 
     /// <summary>
     /// If a fade is running, the load waits until it ends. An empty array means the default clips
     /// with the inspector randomize setting.
     /// </summary>
-    public void LoadClip(bool random, bool startFromBeginnig, AudioClip[] clipsToPlay, float pause)
+    public void LoadClip(bool random, bool startFromBeginning, AudioClip[] clipsToPlay, float pause)
     {
         StopCoroutine("Intermission");
         intermission = false;
         if (fading)
         {
-            StartCoroutine(DelayedLoadClip(random,startFromBeginnig,clipsToPlay,pause));
+            StartCoroutine(DelayedLoadClip(random,startFromBeginning,clipsToPlay,pause));
             return;
         }
 
@@ -98,7 +98,7 @@ public class Jukebox : MonoBehaviour
             enabled = true;
 
         // The index resets when asked to, or when it is past the end of a shorter list.
-        if (startFromBeginnig || clipIndex >= clips.Length)
+        if (startFromBeginning || clipIndex >= clips.Length)
             clipIndex = 0;
 
         audioSource.clip = clips[overrideRandomize ? Random.Range(0,clips.Length) : clipIndex];
@@ -114,7 +114,7 @@ public class Jukebox : MonoBehaviour
         musicChangeQueued = false;
     }
 
-    IEnumerator DelayedLoadClip(bool random, bool startFromBeginnig, AudioClip[] clipsToPlay, float pause)
+    IEnumerator DelayedLoadClip(bool random, bool startFromBeginning, AudioClip[] clipsToPlay, float pause)
     {
         StopCoroutine("Intermission");
         intermission = false;
@@ -122,7 +122,7 @@ public class Jukebox : MonoBehaviour
         musicChangeQueued = true;
         while (fading)
             yield return new WaitForEndOfFrame();
-        LoadClip(random, startFromBeginnig, clipsToPlay, pause);
+        LoadClip(random, startFromBeginning, clipsToPlay, pause);
     }
 
     public void FadeIn(float duration)
@@ -144,10 +144,10 @@ public class Jukebox : MonoBehaviour
     }
 
     /// <summary>
-    /// The lerp weight is the fraction of time left, going from vol1 to vol2. Fading 0.8 to 0 over
+    /// The lerp weight is the fraction of time left, going from startVol to endVol. Fading 0.8 to 0 over
     /// 2 s gives 0.6 after 0.5 s.
     /// </summary>
-    IEnumerator FadeVolume(float vol1, float vol2, float duration)
+    IEnumerator FadeVolume(float startVol, float endVol, float duration)
     {
         fading = true;
 
@@ -155,12 +155,12 @@ public class Jukebox : MonoBehaviour
 
         while (Time.time <= fadeEnd)
         {
-            audioSource.volume = Mathf.Lerp(vol2,vol1,(fadeEnd-Time.time)/duration);
+            audioSource.volume = Mathf.Lerp(endVol,startVol,(fadeEnd-Time.time)/duration);
             yield return new WaitForEndOfFrame();
         }
 
         // Set the final volume exactly, since the last frame usually stops short of it.
-        audioSource.volume = vol2;
+        audioSource.volume = endVol;
 
         fading = false;
     }

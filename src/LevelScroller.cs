@@ -68,10 +68,10 @@ public class LevelScroller : MonoBehaviour {
 		initialState = !initialState;
 	}
 
-	private void Scroll(Vector2 scrollDestination) {
+	private void Scroll(Vector2 scrollOffset) {
 
-		transform.parent.localPosition = new Vector3(transform.parent.localPosition.x + scrollDestination.x,
-		                                             transform.parent.localPosition.y + scrollDestination.y, 
+		transform.parent.localPosition = new Vector3(transform.parent.localPosition.x + scrollOffset.x,
+		                                             transform.parent.localPosition.y + scrollOffset.y, 
 		                                             transform.parent.localPosition.z);
 	}
 

@@ -139,7 +139,7 @@ public class MediaListItem : MonoBehaviour, IPointerEnterHandler, IPointerExitHa
 		}
 
 		// Assumes every media panel carries a BackButton; directAccess tells it how to return.
-		BackButton buttonThing = PanelManager.instance.CurrentPanel.GetComponent<BackButton>();
-		buttonThing.directAccess = direct;
+		BackButton backButton = PanelManager.instance.CurrentPanel.GetComponent<BackButton>();
+		backButton.directAccess = direct;
 	}
 }

@@ -21,7 +21,7 @@ public class SpriteCharacter2D : MonoBehaviour
 	[SerializeField] private float verticalVelocityJumpForceModifier = 0.5f;   // Amount of jumpForce applied when jumping while already moving upward faster than the threshold.
 	[SerializeField] private float airControlDampener = 0.1f;			// How restricted the player's control is when air bouncing.
 	[SerializeField] private float maxWallHangYVelocity = 1f;			// The highest speed the player can have when they hang on a wall.
-	[SerializeField] private float wallHangDuration = 1f;				// How long a Swamp Box can hang on a wall before dropping off.
+	[SerializeField] private float wallHangDuration = 1f;				// How long the player can hang on a wall before dropping off.
 	[SerializeField] private float wallBounceVelocity = 3.5f;			// How far the player is bounced away from a spikey wall.
 	[SerializeField] private float wallHangJumpGraceDuration = 0.1f;	// grace time for wall jumps
 	[SerializeField] private float gravityMultiplier = 0.5f;
@@ -49,7 +49,7 @@ public class SpriteCharacter2D : MonoBehaviour
 	[SerializeField] private AnimationCurve wallBounceCurve;
 	[SerializeField] private float wallBounceDuration;
 	private float wallBounceTimeLimit;
-    private float wallHangjumpGraceTimeLimit;
+    private float wallHangJumpGraceTimeLimit;
 	private float originalGravity;
 	private bool lowGravity;
 	private bool cancelLowGravity;
@@ -64,7 +64,7 @@ public class SpriteCharacter2D : MonoBehaviour
 	private Collider2D[] colliders;
 	private BoxCollider2D bodyCollider;
 	private float bodyColliderYScale;
-	private float bodyCollderYOffset;
+	private float bodyColliderYOffset;
 
 	private Transform m_GroundCheck;									// A position marking where to check if the player is grounded.
 	private bool m_Grounded;											// Whether or not the player is grounded.
@@ -96,7 +96,7 @@ public class SpriteCharacter2D : MonoBehaviour
 		colliders = new Collider2D[10];
 		bodyCollider = GetComponent<BoxCollider2D>();
 		bodyColliderYScale = bodyCollider.size.y;
-		bodyCollderYOffset = bodyCollider.offset.y;
+		bodyColliderYOffset = bodyCollider.offset.y;
 
 		originalGravity = m_Rigidbody2D.gravityScale;
 		previousParent = transform.parent;
@@ -133,9 +133,9 @@ public class SpriteCharacter2D : MonoBehaviour
 		// This can be done using layers instead but Sample Assets will not overwrite your project settings.
 		System.Array.Clear(colliders, 0, colliders.Length);
 		Physics2D.OverlapCircleNonAlloc(m_GroundCheck.position, k_GroundedRadius, colliders, m_WhatIsGround);
-		for(int count = 0; count < colliders.Length; count++)
+		for(int i = 0; i < colliders.Length; i++)
 		{
-			if(colliders[count] != null)
+			if(colliders[i] != null)
 			{
 				if( !m_Grounded )
 				{
@@ -144,7 +144,7 @@ public class SpriteCharacter2D : MonoBehaviour
 				// Trigger colliders on the ground layers set m_Grounded but do not reset the grace
 				// timers or the ground material. Only a solid collider counts as landing for the
 				// "Ground" animation.
-				if(!colliders[count].isTrigger)
+				if(!colliders[i].isTrigger)
 				{
 					cancelLowGravity = false;
 					// Setting these limits to the current time ends every pending grace and bounce
@@ -152,13 +152,13 @@ public class SpriteCharacter2D : MonoBehaviour
 					jumpGraceTimeLimit = Time.time;
 					wallHangTimeLimit = jumpGraceTimeLimit;
 					wallBounceTimeLimit = jumpGraceTimeLimit;
-					wallHangjumpGraceTimeLimit = jumpGraceTimeLimit;
+					wallHangJumpGraceTimeLimit = jumpGraceTimeLimit;
 					noHang = false;
 					if(m_AirControl)
 					{
 						dampenAirControl = false;
 					}
-					groundMaterial = colliders[count].sharedMaterial;
+					groundMaterial = colliders[i].sharedMaterial;
 					grounded = true;
 					break;
 				}
@@ -277,7 +277,7 @@ public class SpriteCharacter2D : MonoBehaviour
 		// so the bottom edge stays in place. For example, height 2 at offset 0 becomes height 1 at
 		// offset -0.5.
 		bodyCollider.size = new Vector2(bodyCollider.size.x, m_Crouching ? bodyColliderYScale * 0.5f : bodyColliderYScale);
-		bodyCollider.offset = new Vector2(bodyCollider.offset.x, m_Crouching ? bodyCollderYOffset - (bodyColliderYScale * 0.25f) : bodyCollderYOffset);
+		bodyCollider.offset = new Vector2(bodyCollider.offset.x, m_Crouching ? bodyColliderYOffset - (bodyColliderYScale * 0.25f) : bodyColliderYOffset);
 		
 		// dropping stays true for dropTimeDuration after releasing crouch. FixedUpdate clears it
 		// once that time has passed.
@@ -349,7 +349,7 @@ public class SpriteCharacter2D : MonoBehaviour
 		{
 			// A jump is allowed on the ground, while hanging, or within the ledge or wall-release
 			// grace windows.
-			if( jumpGraceTimeLimit > Time.time || m_Grounded || m_WallHang || wallHangjumpGraceTimeLimit > Time.time )
+			if( jumpGraceTimeLimit > Time.time || m_Grounded || m_WallHang || wallHangJumpGraceTimeLimit > Time.time )
 			{
 				if( jumpGraceTimeLimit > Time.time )
 				{
@@ -359,7 +359,7 @@ public class SpriteCharacter2D : MonoBehaviour
 
 				Unstick(); //you can't jump on a moving platform
 
-				if(m_WallHang || wallHangjumpGraceTimeLimit > Time.time)
+				if(m_WallHang || wallHangJumpGraceTimeLimit > Time.time)
 				{
 					// start the wall bounce when jumping off a wall
 					wallBounceTimeLimit = Time.time + wallBounceDuration;
@@ -394,7 +394,7 @@ public class SpriteCharacter2D : MonoBehaviour
 
 				// cancel the jump grace limit
 				jumpGraceTimeLimit = Time.time;
-				wallHangjumpGraceTimeLimit = Time.time;
+				wallHangJumpGraceTimeLimit = Time.time;
 			}
 		}
 	}
@@ -449,7 +449,7 @@ public class SpriteCharacter2D : MonoBehaviour
 		}
 		else if(m_WallHang && !jumpedFromHang)
 		{
-			wallHangjumpGraceTimeLimit = Time.time + wallHangJumpGraceDuration;
+			wallHangJumpGraceTimeLimit = Time.time + wallHangJumpGraceDuration;
 		}
 		else if(m_WallHang && jumpedFromHang)
 		{

@@ -106,10 +106,10 @@ public class TouchscreenControls : MonoBehaviour
         // Converts screen x to design units, e.g. a 1920-wide screen gives 0.667.
         widthRatio = 1280f / Screen.width;
 
-        TKAnyTouchRecognizer anyTouch = new TKAnyTouchRecognizer(new TKRect(0f, 0f, 1280, 768));
-        anyTouch.onEnteredEvent += delegate { this.anyTouch = true; };
-        anyTouch.onExitedEvent += delegate { this.anyTouch = false; };
-        TouchKit.addGestureRecognizer(anyTouch);
+        TKAnyTouchRecognizer anyTouchRecognizer = new TKAnyTouchRecognizer(new TKRect(0f, 0f, 1280, 768));
+        anyTouchRecognizer.onEnteredEvent += delegate { this.anyTouch = true; };
+        anyTouchRecognizer.onExitedEvent += delegate { this.anyTouch = false; };
+        TouchKit.addGestureRecognizer(anyTouchRecognizer);
 
         // horizontal movement
         var recognizer = new TKTouchPadRecognizer(new TKRect(0, 0, 640, 768));

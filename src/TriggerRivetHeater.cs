@@ -19,14 +19,14 @@ public class TriggerRivetHeater : BaseTrigger {
 		
 		base.OnTriggerEnter2D (other);
 		
-		foreach(SpewRivets rh in rivetHeaters) {
+		foreach(SpewRivets rivetHeater in rivetHeaters) {
 			// Deactivating disables the SpewRivets component. Activating goes through
 			// ActivateSpawners.
 			if(deactivate == true)
 			{
-				rh.enabled = false;
+				rivetHeater.enabled = false;
 			}else{
-				rh.ActivateSpawners(true);
+				rivetHeater.ActivateSpawners(true);
 			}
 		}
 	}

@@ -19,14 +19,14 @@ public class TriggerSpawner : BaseTrigger {
 		
 		base.OnTriggerEnter2D (other);
 		
-		foreach(EnemySpawner spawn in spawners) {
+		foreach(EnemySpawner spawner in spawners) {
 			// A positive numberToSpawn is passed on as a count. Zero or less uses the plain
 			// activation call.
 			if(numberToSpawn > 0)
 			{
-				spawn.ActivateSpawners(true,true,numberToSpawn);
+				spawner.ActivateSpawners(true,true,numberToSpawn);
 			}else{
-				spawn.ActivateSpawners(true);
+				spawner.ActivateSpawners(true);
 			}
 		}
 	}

@@ -231,7 +231,7 @@ public class WhirlnadoSplit : EnemyBehaviour {
                         // Spawn some Rivets to reward the player
                         // Also create a "random" result for the amount of rivets given out (avg: 1)
                         // Use 2D Dices to create more "realistic" situation where everything follow normal distribution
-                        int i;
+                        int rivetCount;
                         // Two dice give 2-12. A sum of 2 (1/36) gives no rivets, 3-6 (14/36) gives
                         // 1, 7-11 (20/36) gives 2, and 12 (1/36) gives 3. The mean is about 1.58.
                         // continue only skips this platform's rivets, because the platform is
@@ -240,14 +240,14 @@ public class WhirlnadoSplit : EnemyBehaviour {
                         if(diceRollResult < 3)
                             continue;
                         if(diceRollResult < 7)
-                            i = 1;
+                            rivetCount = 1;
                         else {
                             if(diceRollResult < 12)
-                                i = 2;
+                                rivetCount = 2;
                             else
-                                i = 3;
+                                rivetCount = 3;
                         }
-                        for (int j = 0; j < i; j++) {
+                        for (int j = 0; j < rivetCount; j++) {
                             // Spawn Point (Center -> Surrounding)
                             Vector3 spawnPoint = Random.insideUnitCircle * circleCollider.radius * spawnCircleModifier * .5f;
                             
