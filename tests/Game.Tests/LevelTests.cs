@@ -7,7 +7,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
-public class LevelJobsTests : GameTest
+public class LevelTests : GameTest
 {
 	GameManager gm;
 	HUDManager hud;
@@ -131,7 +131,7 @@ public class LevelJobsTests : GameTest
 	bool Controls { get { return avatar.GetComponent<SpriteCharacter2DUserControl>().enabled; } }
 
 	[Fact]
-	public void Job26_TriggersAndMessages()
+	public void TriggersAndMessages()
 	{
 		MessageTrigger messages = null;
 		TriggerTrigger trigger = null;
@@ -182,7 +182,7 @@ public class LevelJobsTests : GameTest
 	}
 
 	[Fact]
-	public void Job27_CountdownTimer()
+	public void TimerCountsDownAndRestarts()
 	{
 		Play(65, new[] { 1 });
 		var text = timer.GetComponent<Text>();
@@ -205,7 +205,7 @@ public class LevelJobsTests : GameTest
 	}
 
 	[Fact]
-	public void Job28_LevelCompleteAndTally()
+	public void LevelCompleteAndTally()
 	{
 		AudioSource ticker = null;
 		Play(60, new[] { 1, 1 }, () => ticker = Make("Ticker", null, typeof(AudioSource), typeof(SetTicker)).GetComponent<AudioSource>());
@@ -267,7 +267,7 @@ public class LevelJobsTests : GameTest
 	}
 
 	[Fact]
-	public void Job29_MusicAndAmbience()
+	public void MusicAndAmbience()
 	{
 		var menu = AudioClip.Create("menu", 2000, 1, 1000, false);
 		var song = AudioClip.Create("song", 1000, 1, 1000, false);
@@ -324,7 +324,7 @@ public class LevelJobsTests : GameTest
 	}
 
 	[Fact]
-	public void Job30_Cheats()
+	public void CheatKeys()
 	{
 		MediaManager media = null;
 		GameObject[] buttons = null;
@@ -399,7 +399,7 @@ public class LevelJobsTests : GameTest
 	}
 
 	[Fact]
-	public void Job31_TouchControls()
+	public void TouchControls()
 	{
 		TouchscreenControls touch = null;
 		Animator pausePanel = null;
@@ -461,7 +461,7 @@ public class LevelJobsTests : GameTest
 	}
 
 	[Fact]
-	public void Job32_AssetBundleLoading()
+	public void AssetBundleLoading()
 	{
 		var loaded = new List<string>();
 		foreach (var name in new[] { "World2Level0", "World2Level3" }) Host.Scene(name, () => loaded.Add(name));
@@ -489,7 +489,7 @@ public class LevelJobsTests : GameTest
 	}
 
 	[Fact]
-	public void Job33_SmallParts()
+	public void SmallParts()
 	{
 		GameObject parent = null, demo = null;
 		SpriteShake shake = null, off = null;
@@ -567,7 +567,7 @@ public class LevelJobsTests : GameTest
 	}
 
 	[Fact]
-	public void Rule_TimerRounding()
+	public void TimerRounding()
 	{
 		Play(0, new[] { 1 }, null, false);
 		var text = timer.GetComponent<Text>();
@@ -586,7 +586,7 @@ public class LevelJobsTests : GameTest
 	}
 
 	[Fact]
-	public void Rule_TallyBonusesStarsBestTimeAndHighScore()
+	public void TallyBonusesStarsBestTimeAndHighScore()
 	{
 		Play(60, new[] { 1 }, null, false);
 		level.twoStarScore = 500;
@@ -624,7 +624,7 @@ public class LevelJobsTests : GameTest
 	}
 
 	[Fact]
-	public void Rule_CompletingUnlocksTheNextLevelOnce()
+	public void CompletingUnlocksTheNextLevelOnce()
 	{
 		Play(0, new[] { 2, 1 }, null, false);
 		int State(int w, int l) => PlayerPrefs.GetInt("World" + w + "Level" + l);
@@ -648,7 +648,7 @@ public class LevelJobsTests : GameTest
 	}
 
 	[Fact]
-	public void Rule_OneShotExitStaysArmedWithoutThePineBranch()
+	public void OneShotExitStaysArmedWithoutThePineBranch()
 	{
 		SpriteRenderer branch = null;
 		Play(0, new[] { 1 }, () =>

@@ -7,8 +7,8 @@ using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
 
-/// <summary>Jobs 17 to 25: play in a level, with the avatar, HUD and inventory box the UI and level scenes give.</summary>
-public class PlayJobsTests : GameTest
+/// <summary>Play in a level, with the avatar, HUD and inventory box the UI and level scenes give.</summary>
+public class PlayTests : GameTest
 {
 	const int Solid = 8;
 	GameManager gm; GameLevel level; Transform root, prefabs; CameraFollow cam; HUDManager hud;
@@ -31,7 +31,7 @@ public class PlayJobsTests : GameTest
 			gm.cameraFollow = cam = c.GetComponent<CameraFollow>();
 			gm.background = Make<GameBackground>("Background");
 			hud = Hud();
-			hud.enabled = false; // its Start needs a pause button, which no job here uses
+			hud.enabled = false; // its Start needs a pause button, which no test here uses
 			hud.mainCanvas = Make<Canvas>("Canvas", hud.transform);
 			var box = Make<PanelManager>("Panels").inventoryBox = Make<InventoryBox>("Inventory", hud.transform);
 			slots = N(5, i => Make<Image>("Slot", box.transform));
@@ -98,7 +98,7 @@ public class PlayJobsTests : GameTest
 	static float X(Component c) { return c.transform.position.x; }
 
 	[Fact]
-	public void Job17_Camera()
+	public void CameraFollowsZonesEdgesAndOrientation()
 	{
 		Camera backCam = null; Transform hills = null, hint = null; BoxCollider2D wall = null; CameraFollowTrigger zone = null;
 		Host.ScreenSize(1280, 720, 320); // a phone
@@ -153,7 +153,7 @@ public class PlayJobsTests : GameTest
 	}
 
 	[Fact]
-	public void Job18_MovingTheAvatar()
+	public void MovingTheAvatar()
 	{
 		AudioSource feetAudio = null;
 		var concrete = new PhysicsMaterial2D("Concrete");
@@ -238,7 +238,7 @@ public class PlayJobsTests : GameTest
 	int[] Drawn() { return slots.Where(s => s.gameObject.activeSelf).Select(s => Array.IndexOf(icons, s.sprite)).ToArray(); }
 
 	[Fact]
-	public void Job19_Platforms()
+	public void Platforms()
 	{
 		MovingPlatform lift = null; PlatformSwitch button = null; OneWayPlatform ledge = null; SpriteRenderer ledgeLook = null;
 		Bounce pad = null; LevelScroller scroller = null; Transform section = null;
@@ -309,7 +309,7 @@ public class PlayJobsTests : GameTest
 	}
 
 	[Fact]
-	public void Job20_BuildingGirders()
+	public void BuildingGirders()
 	{
 		AudioSource sound = null;
 		Play(() =>
@@ -332,7 +332,7 @@ public class PlayJobsTests : GameTest
 	}
 
 	[Fact]
-	public void Job21_Collectibles()
+	public void Collectibles()
 	{
 		RivetCollectible rivet = null; HardhatCollectible hat = null; BlueprintCollectible plan = null; MiscItemCollectible pie = null;
 		Play(() =>
@@ -372,7 +372,7 @@ public class PlayJobsTests : GameTest
 	}
 
 	[Fact]
-	public void Job22_HazardsDeathAndRespawn()
+	public void HazardsDeathAndRespawn()
 	{
 		Hazard spikes = null, bird = null; DeathBox pit = null; Checkpoint flag = null;
 		Play(() =>
@@ -439,7 +439,7 @@ public class PlayJobsTests : GameTest
 	}
 
 	[Fact]
-	public void Job23_Enemies()
+	public void Enemies()
 	{
 		EnemySpawner crabs = null, birds = null, whirls = null; Transform[] posts = null; FacePlayer gull = null; EnemyList list = null;
 		Play(() =>
@@ -527,7 +527,7 @@ public class PlayJobsTests : GameTest
 	static HotRivet[] Hot() { return Object.FindObjectsOfType<HotRivet>(); }
 
 	[Fact]
-	public void Job24_RivetHeaters()
+	public void RivetHeaters()
 	{
 		BoxCollider2D floor = null;
 		Play(() => { Heater(); floor = Block(0, -3); });
@@ -585,7 +585,7 @@ public class PlayJobsTests : GameTest
 	static T Part<T>(Component bubble, string name) { return bubble.transform.Find("Bubble/" + name).GetComponent<T>(); }
 
 	[Fact]
-	public void Job25_Requests()
+	public void Requests()
 	{
 		Gatekeeper gate = null; OtherWorker worker = null; MovingPlatform lift = null; MiscItemCollectible sandwich = null; Animator tally = null, hook = null;
 		Play(() =>
@@ -610,7 +610,7 @@ public class PlayJobsTests : GameTest
 			Make<EventSystem>("EventSystem");
 			tally = Make("Tally", null, typeof(Animator), typeof(LevelTally)).GetComponent<Animator>();
 			tally.gameObject.SetActive(false);
-			tally.GetComponent<LevelTally>().enabled = false; // its tally is job 28's
+			tally.GetComponent<LevelTally>().enabled = false; // its tally is tested with the level's completion
 			Host.Set(tally.GetComponent<LevelTally>(), "rivetsGroup", Make<HorizontalLayoutGroup>("Rivets", tally.transform));
 			hud.levelTally = tally.GetComponent<LevelTally>();
 			hook = Make("Hook", Make("Crane", root).transform, typeof(Animator), typeof(SpriteRenderer), typeof(CraneHookExit)).GetComponent<Animator>();
@@ -651,7 +651,7 @@ public class PlayJobsTests : GameTest
 	}
 
 	[Fact]
-	public void Rule_JumpGraceAndCrouch()
+	public void JumpGraceAndCrouch()
 	{
 		BoxCollider2D floor = null, roof = null;
 		Play(() => { floor = Block(0, -1); roof = Block(0, 1); roof.enabled = false; });
@@ -679,7 +679,7 @@ public class PlayJobsTests : GameTest
 	}
 
 	[Fact]
-	public void Rule_InventoryClampsAndSlotOrder()
+	public void InventoryClampsAndSlotOrder()
 	{
 		RivetCollectible rivet = null; MiscItemCollectible[] food = null;
 		Play(() => { rivet = Item<RivetCollectible>(root); food = new[] { Food(2), Food(0), Food(2) }; });
@@ -709,7 +709,7 @@ public class PlayJobsTests : GameTest
 	}
 
 	[Fact]
-	public void Rule_HazardProtection()
+	public void HazardProtection()
 	{
 		Hazard rock = null, crab = null;
 		Play(() =>
@@ -738,7 +738,7 @@ public class PlayJobsTests : GameTest
 	}
 
 	[Fact]
-	public void Rule_SpawnerCounts()
+	public void SpawnerCounts()
 	{
 		EnemySpawner timed = null, gated = null; TriggerSpawner zone = null; DeactivateSpawner stop = null;
 		Play(() =>
@@ -768,7 +768,7 @@ public class PlayJobsTests : GameTest
 	}
 
 	[Fact]
-	public void Rule_GatekeeperPartialDeliveries()
+	public void GatekeeperPartialDeliveries()
 	{
 		Gatekeeper gate = null;
 		Play(() => gate = Gate(0, 5, 1, 2, 2)); // rivets, blueprints, then a sandwich with its amount left out
@@ -791,7 +791,7 @@ public class PlayJobsTests : GameTest
 	}
 
 	[Fact]
-	public void Rule_FreeRivetLimit()
+	public void FreeRivetLimit()
 	{
 		BoxCollider2D floor = null;
 		Play(() => { Heater(); floor = Block(0, -3); });
@@ -815,7 +815,7 @@ public class PlayJobsTests : GameTest
 	}
 
 	[Fact]
-	public void Rule_BuildWithAndWithoutRivets()
+	public void BuildWithAndWithoutRivets()
 	{
 		OneWayPlatform fixedOne = null, loose = null;
 		Play(() =>

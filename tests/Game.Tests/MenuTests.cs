@@ -7,7 +7,7 @@ using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
 
-public class MenuJobsTests : GameTest
+public class MenuTests : GameTest
 {
 	GameManager gm;
 	PanelManager pm;
@@ -59,7 +59,7 @@ public class MenuJobsTests : GameTest
 	static GameObject Selected { get { return EventSystem.current.currentSelectedGameObject; } }
 
 	[Fact]
-	public void Job1_BootToMainMenu()
+	public void BootToMainMenu()
 	{
 		PlayerPrefs.SetInt("World1Level1", 2);
 		PlayerPrefs.SetInt("World1Level2", 1);
@@ -93,7 +93,7 @@ public class MenuJobsTests : GameTest
 	}
 
 	[Fact]
-	public void Job2_PasswordGate()
+	public void PasswordGate()
 	{
 		InputField field = null;
 		Animator gate = null, start = null;
@@ -134,7 +134,7 @@ public class MenuJobsTests : GameTest
 	}
 
 	[Fact]
-	public void Job3_MainMenuButtonsByProgressAndQuit()
+	public void MainMenuButtonsByProgressAndQuit()
 	{
 		Animator menu = null, confirm = null;
 		GameObject[] buttons = null;
@@ -175,7 +175,7 @@ public class MenuJobsTests : GameTest
 	}
 
 	[Fact]
-	public void Job4_PanelNavigation()
+	public void PanelNavigation()
 	{
 		Animator main = null, options = null, controls = null, pause = null;
 		Button toOptions = null, ok = null, toControls = null, scroll = null;
@@ -237,7 +237,7 @@ public class MenuJobsTests : GameTest
 	}
 
 	[Fact]
-	public void Job5_InputSourceSwitchesHintsAndCursor()
+	public void InputSourceSwitchesHintsAndCursor()
 	{
 		Animator panel = null;
 		CanvasGroup keys = null, pad = null, blocker = null;
@@ -280,7 +280,7 @@ public class MenuJobsTests : GameTest
 	}
 
 	[Fact]
-	public void Job6_ChooseAvatar()
+	public void ChoosingTheAvatar()
 	{
 		Animator choose = null, next = null;
 		Button female = null, male = null;
@@ -328,7 +328,7 @@ public class MenuJobsTests : GameTest
 	}
 
 	[Fact]
-	public void Job7_StartPlayFromMenu()
+	public void StartPlayFromMenu()
 	{
 		Boot();
 		Assert.Equal(new[] { 2, 3 }, new[] { gm.currentUnlockedWorld, gm.currentUnlockedlevel });
@@ -417,7 +417,7 @@ public class MenuJobsTests : GameTest
 	}
 
 	[Fact]
-	public void Job8_LevelSelect()
+	public void LevelSelectShowsProgressAndPlays()
 	{
 		Animator select = null;
 		Button[] b = null;

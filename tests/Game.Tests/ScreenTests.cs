@@ -4,7 +4,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
-public class ScreenJobsTests : GameTest
+public class ScreenTests : GameTest
 {
 	// Wires what a scene would; texts and images each in a holder of its own.
 	static T Wire<T>(T c) where T : Component { return Wire(c, Part); }
@@ -53,7 +53,7 @@ public class ScreenJobsTests : GameTest
 		return panels;
 	}
 
-	// Panels and a game in play whose manager does not boot (that is job 1), on a level.
+	// Panels and a game in play whose manager does not boot (booting is tested with the menus), on a level.
 	static PanelManager Play(string objective = "")
 	{
 		InPlay(out _).level.levelObjective = objective;
@@ -121,7 +121,7 @@ public class ScreenJobsTests : GameTest
 	}
 
 	[Fact]
-	public void Job09_OptionsAndSoundLevels()
+	public void OptionsAndSoundLevels()
 	{
 		var mixer = new AudioMixer();
 		var curve = new AnimationCurve(new Keyframe(0, -80), new Keyframe(1, 0));
@@ -157,7 +157,7 @@ public class ScreenJobsTests : GameTest
 	}
 
 	[Fact]
-	public void Job10_Language()
+	public void Language()
 	{
 		CycleOption language = null, localized = null;
 		Text objective = null;
@@ -186,7 +186,7 @@ public class ScreenJobsTests : GameTest
 	}
 
 	[Fact]
-	public void Job11_Credits()
+	public void Credits()
 	{
 		Animator menu = null, credits = null;
 		CreditTitleCard title = null;
@@ -227,7 +227,7 @@ public class ScreenJobsTests : GameTest
 	}
 
 	[Fact]
-	public void Job12_MediaGallery()
+	public void MediaGallery()
 	{
 		PlayerPrefs.SetInt("MediaItem2", 1);
 		MediaManager media = null;
@@ -272,7 +272,7 @@ public class ScreenJobsTests : GameTest
 	}
 
 	[Fact]
-	public void Job13_MediaUnlockedInPlay()
+	public void MediaUnlockedInPlay()
 	{
 		MediaManager media = null;
 		Animator note = null;
@@ -310,7 +310,7 @@ public class ScreenJobsTests : GameTest
 	}
 
 	[Fact]
-	public void Job14_Pause()
+	public void Pause()
 	{
 		Level<GameLevel>("World1Level0", (l, sight) => { });
 		var game = Boot(1, 1);
@@ -349,7 +349,7 @@ public class ScreenJobsTests : GameTest
 	}
 
 	[Fact]
-	public void Job15_LevelStart()
+	public void LevelStart()
 	{
 		var game = Boot(1, 1);
 		var hud = HUDManager.instance;
@@ -370,7 +370,7 @@ public class ScreenJobsTests : GameTest
 	}
 
 	[Fact]
-	public void Job16_LevelIntros()
+	public void LevelIntros()
 	{
 		Level<World1Level0>("World1Level0", (l, sight) => Fill(l, "sandwich", sight, "timeBeforeLookingAtSandwich", 0.5f, "timeToLookAtSandwich", 1f));
 		Level<World1Level2>("World1Level2", (l, sight) => Fill(l, "objectsToLookAt", new[] { sight }, "timeBeforeLookingAtFirstObject", 0.5f, "timeToLookAtEachObject", 5f));
